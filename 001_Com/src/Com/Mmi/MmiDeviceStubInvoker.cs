@@ -1,0 +1,130 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using Android.Runtime;
+using Android.OS;
+using Java.Interop;
+#nullable disable
+namespace Com.Mmi
+{
+  /// <summary>
+  /// The runtime creates this concrete type when a Java object of the abstract stub type has to
+  /// appear as MmiDeviceStub, and it forwards the abstract members to Java.
+  /// </summary>
+  [Register("com/mmi/IMmiDevice$Stub", DoNotGenerateAcw = true)]
+  internal class MmiDeviceStubInvoker : MmiDeviceStub
+  {
+    /// <summary>
+    /// It has its own members so that ManagedPeerType is the invoker and not the abstract stub.
+    /// </summary>
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public override JniPeerMembers JniPeerMembers
+    {
+      get
+      {
+        return MmiDeviceStubInvoker._members;
+      }
+    }
+
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    protected override Type ThresholdType
+    {
+      get
+      {
+        return MmiDeviceStubInvoker._members.ManagedPeerType;
+      }
+    }
+
+    /// <summary>
+    /// It is only created around an existing Java handle, and transfer decides who owns it.
+    /// </summary>
+    public MmiDeviceStubInvoker(IntPtr handle, JniHandleOwnership transfer)
+      : base(handle, transfer)
+    {
+    }
+
+    [Register("readBackNode", "(Ljava/lang/String;)Ljava/lang/String;", "GetReadBackNode_Ljava_lang_String_Handler")]
+    public override unsafe string ReadBackNode(string p0)
+    {
+      // The Java copy of p0 is a local reference that the finally block releases even if the call
+      // throws.
+      IntPtr num = JNIEnv.NewString(p0);
+      try
+      {
+        JniArgumentValue* jniArgumentValuePtr = stackalloc JniArgumentValue[1];
+        jniArgumentValuePtr[0] = new JniArgumentValue(num);
+        // The call always dispatches virtually to Java, because no managed implementation exists
+        // to fall back on.
+        JniObjectReference objectReference = MmiDeviceStubInvoker._members.InstanceMethods.InvokeAbstractObjectMethod("readBackNode.(Ljava/lang/String;)Ljava/lang/String;", (IJavaPeerable) this, jniArgumentValuePtr);
+        // With TransferLocalRef, GetString consumes the returned local reference, so it must not
+        // be deleted again.
+        return JNIEnv.GetString(objectReference.Handle, JniHandleOwnership.TransferLocalRef);
+      }
+      finally
+      {
+        JNIEnv.DeleteLocalRef(num);
+      }
+    }
+
+    [Register("readToFile", "(Ljava/lang/String;)Ljava/lang/String;", "GetReadToFile_Ljava_lang_String_Handler")]
+    public override unsafe string ReadToFile(string p0)
+    {
+      IntPtr num = JNIEnv.NewString(p0);
+      try
+      {
+        JniArgumentValue* jniArgumentValuePtr = stackalloc JniArgumentValue[1];
+        jniArgumentValuePtr[0] = new JniArgumentValue(num);
+        JniObjectReference objectReference = MmiDeviceStubInvoker._members.InstanceMethods.InvokeAbstractObjectMethod("readToFile.(Ljava/lang/String;)Ljava/lang/String;", (IJavaPeerable) this, jniArgumentValuePtr);
+        return JNIEnv.GetString(objectReference.Handle, JniHandleOwnership.TransferLocalRef);
+      }
+      finally
+      {
+        JNIEnv.DeleteLocalRef(num);
+      }
+    }
+
+    [Register("writeForBackNode", "(Ljava/lang/String;Ljava/lang/String;)V", "GetWriteForBackNode_Ljava_lang_String_Ljava_lang_String_Handler")]
+    public override unsafe void WriteForBackNode(string p0, string p1)
+    {
+      // Both local references are released in the finally block after the call.
+      IntPtr num1 = JNIEnv.NewString(p0);
+      IntPtr num2 = JNIEnv.NewString(p1);
+      try
+      {
+        JniArgumentValue* jniArgumentValuePtr = stackalloc JniArgumentValue[2];
+        jniArgumentValuePtr[0] = new JniArgumentValue(num1);
+        jniArgumentValuePtr[1] = new JniArgumentValue(num2);
+        // The argument order p0, p1 must match the JNI signature.
+        MmiDeviceStubInvoker._members.InstanceMethods.InvokeAbstractVoidMethod("writeForBackNode.(Ljava/lang/String;Ljava/lang/String;)V", (IJavaPeerable) this, jniArgumentValuePtr);
+      }
+      finally
+      {
+        JNIEnv.DeleteLocalRef(num1);
+        JNIEnv.DeleteLocalRef(num2);
+      }
+    }
+
+    [Register("writeToFile", "(Ljava/lang/String;Ljava/lang/String;)V", "GetWriteToFile_Ljava_lang_String_Ljava_lang_String_Handler")]
+    public override unsafe void WriteToFile(string p0, string p1)
+    {
+      IntPtr num1 = JNIEnv.NewString(p0);
+      IntPtr num2 = JNIEnv.NewString(p1);
+      try
+      {
+        JniArgumentValue* jniArgumentValuePtr = stackalloc JniArgumentValue[2];
+        jniArgumentValuePtr[0] = new JniArgumentValue(num1);
+        jniArgumentValuePtr[1] = new JniArgumentValue(num2);
+        MmiDeviceStubInvoker._members.InstanceMethods.InvokeAbstractVoidMethod("writeToFile.(Ljava/lang/String;Ljava/lang/String;)V", (IJavaPeerable) this, jniArgumentValuePtr);
+      }
+      finally
+      {
+        JNIEnv.DeleteLocalRef(num1);
+        JNIEnv.DeleteLocalRef(num2);
+      }
+    }
+
+    private static readonly JniPeerMembers _members = (JniPeerMembers) new XAPeerMembers("com/mmi/IMmiDevice$Stub", typeof (MmiDeviceStubInvoker));
+  }
+}
