@@ -41,7 +41,7 @@ namespace SolvaLin.TileDownloading.Tile_Downloaders
 
             // British National Grid tiles are indexed straight from easting and northing, so no
             // round trip through latitude and longitude is needed.
-            if (_config.CoordinateSystem == SolvaLin.Shared.Enums.CoordinateSystems.BritishNationalGrid)
+            if (_config.CoordinateSystem == SolvaLin.Shared.Enums.CoordinateSystems.UKOSTN)
             {
                 //BNG Matrix TileX, TileY, Zoom is consistent with the routed grid.
                 var (matrixX, matrixY) = BritishNationalGridMatrixConverters.ToMatrixXAndMatrixY(easting, northing, mapZoom, _config.TileSize);
@@ -112,7 +112,7 @@ namespace SolvaLin.TileDownloading.Tile_Downloaders
         {
             var mapZoom = MapLevelToWMTSZoom(_currentMapLevel);
 
-            if (_config.CoordinateSystem == SolvaLin.Shared.Enums.CoordinateSystems.BritishNationalGrid)
+            if (_config.CoordinateSystem == SolvaLin.Shared.Enums.CoordinateSystems.UKOSTN)
             {
                 var (matrixX, matrixY) = BritishNationalGridMatrixConverters.ToMatrixXAndMatrixY(easting, northing, mapZoom, _config.TileSize);
                 return BritishNationalGridMatrixConverters.ToEastingNorthing(matrixX, matrixY, mapZoom, _config.TileSize);
@@ -153,7 +153,7 @@ namespace SolvaLin.TileDownloading.Tile_Downloaders
         {
             var mapZoom = MapLevelToWMTSZoom(mapLevel);
 
-            return _config.CoordinateSystem == SolvaLin.Shared.Enums.CoordinateSystems.BritishNationalGrid ?
+            return _config.CoordinateSystem == SolvaLin.Shared.Enums.CoordinateSystems.UKOSTN ?
                             BritishNationalGridMatrixConverters.GetTileMetres(mapZoom, _config.TileSize)
                             : WebMercatorMatrixConverters.GetTileMetres(mapZoom, _config.TileSize, _tileRequestCenterWgs84.Latitude);
         }

@@ -1,10 +1,8 @@
 using System;
 using System.Threading.Tasks;
-using SolvaLin.Shared.ArcGIS;
 using SolvaLin.Shared.Event_Arguments;
 using SolvaLin.Shared.Mapping;
 using SolvaLin.Shared.Models;
-using SolvaLin.Shared.Utilities;
 
 namespace SolvaLin.TileDownloading.Tile_Downloading_Managers
 {
