@@ -8,6 +8,7 @@ using SolvaLin.Models;
 using SolvaLin.Utils;
 using Newtonsoft.Json;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SolvaLin.Droid.ARAppCommunicatorAndroid))]
 namespace SolvaLin.Droid
 {
     internal class ARAppCommunicatorAndroid : IARAppCommunicator

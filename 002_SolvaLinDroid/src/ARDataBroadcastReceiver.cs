@@ -12,6 +12,7 @@ using SolvaLin.Models;
 using SolvaLin.Utils;
 using Newtonsoft.Json;
 using Xamarin.Forms;
+using Application = Android.App.Application;
 
 namespace SolvaLin.Droid
 {

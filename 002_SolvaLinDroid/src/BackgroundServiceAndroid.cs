@@ -1,7 +1,5 @@
 using Android.App;
 using Android.Content;
-using Android.Hardware.Camera2;
-using Android.Net.Wifi;
 using Android.OS;
 using Android.Widget;
 using SolvaLin.Background_Service;

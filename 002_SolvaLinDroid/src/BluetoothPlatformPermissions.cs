@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Android.OS;
 using SolvaLin.Extra_Permissions;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SolvaLin.Droid.BluetoothPlatformPermissions))]
 namespace SolvaLin.Droid
 {
     internal sealed class BluetoothPlatformPermissions : Xamarin.Essentials.Permissions.BasePlatformPermission, IBluetoothPlatformPermissions

@@ -2,6 +2,7 @@ using Android.Content;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android.AppCompat;
 
+[assembly: ExportRenderer(typeof(SolvaLin.Custom_Controls.BorderlessPicker), typeof(SolvaLin.Droid.BorderlessPickerRendererAndroid))]
 namespace SolvaLin.Droid
 {
     public class BorderlessPickerRendererAndroid : PickerRenderer

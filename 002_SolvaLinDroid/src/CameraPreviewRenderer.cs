@@ -7,6 +7,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(SolvaLin.CustomControls.CameraPreview), typeof(SolvaLin.Droid.CameraPreviewRenderer))]
 namespace SolvaLin.Droid
 {
     /// <summary>

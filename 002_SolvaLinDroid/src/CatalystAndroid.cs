@@ -12,10 +12,11 @@ using SolvaLin.Droid;
 using SolvaLin.Dependency_Interfaces;
 using SolvaLin.Event_Handlers_and_Event_Arguments;
 using Trimble.Ssi.Gnss;
-using static SolvaLin.GlobalEnums;
+using SolvaLin.GlobalEnums;
 using Xamarin.Forms;
 using SolvaLin.Models;
 
+[assembly: Dependency(typeof(SolvaLin.Droid.CatalystAndroid))]
 namespace SolvaLin.Droid
 {
     class CatalystAndroid : ICatalyst

@@ -3,6 +3,7 @@ using SolvaLin.Dependency_Services;
 using SolvaLin.DependencyInterfaces;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(SolvaLin.Droid.CloseApplicationAndroid))]
 namespace SolvaLin.Droid
 {
     class CloseApplicationAndroid : ICloseApp

@@ -3,8 +3,8 @@ using Android.Views;
 using SolvaLin.Custom_Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using ImageButtonRenderer = Xamarin.Forms.Platform.Android.ImageButtonRenderer;
 
+[assembly: ExportRenderer(typeof(Button), typeof(SolvaLin.Droid.CustomButtonRendererAndroid))]
 namespace SolvaLin.Droid
 {
     /// <summary>

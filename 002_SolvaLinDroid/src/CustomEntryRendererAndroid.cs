@@ -6,6 +6,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using EntryRenderer = Xamarin.Forms.Platform.Android.EntryRenderer;
 
+[assembly: ExportRenderer(typeof(Entry), typeof(SolvaLin.Droid.CustomEntryRendererAndroid))]
 namespace SolvaLin.Droid
 {
     public class CustomEntryRendererAndroid : EntryRenderer

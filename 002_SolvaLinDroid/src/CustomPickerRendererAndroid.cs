@@ -8,6 +8,7 @@ using Xamarin.Forms.Platform.Android;
 using EntryRenderer = Xamarin.Forms.Platform.Android.EntryRenderer;
 using SolvaLin.Custom_Controls;
 
+[assembly: ExportRenderer(typeof(Picker), typeof(SolvaLin.Droid.CustomPickerRendererAndroid))]
 namespace SolvaLin.Droid
 {
     class CustomPickerRendererAndroid : PickerRenderer

@@ -11,6 +11,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Java.Util;
 
+[assembly: Dependency(typeof(SolvaLin.Droid.DeviceCalendarAndroid))]
 namespace SolvaLin.Droid
 {
     /// <summary>

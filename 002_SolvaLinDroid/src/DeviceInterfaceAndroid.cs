@@ -1,7 +1,6 @@
 using Android.Content;
 using Android.Media;
 using Android.Runtime;
-using Android.Telephony;
 using Android.Util;
 using Android.Widget;
 using SolvaLin.Dependency_Services;
@@ -10,6 +9,7 @@ using System;
 using Xamarin.Forms;
 using static Android.Provider.Settings;
 
+[assembly: Dependency(typeof(SolvaLin.Droid.DeviceInterfaceAndroid))]
 namespace SolvaLin.Droid
 {
     class DeviceInterfaceAndroid : IDeviceInterface

@@ -4,7 +4,6 @@ using Android.Graphics.Drawables;
 using Android.Graphics.Drawables.Shapes;
 using Android.Views;
 using Xamarin.Forms;
-using static Android.Resource;
 
 namespace SolvaLin.Droid
 {

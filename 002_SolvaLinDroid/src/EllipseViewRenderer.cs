@@ -4,6 +4,7 @@ using SolvaLin.CustomCamera;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms;
 
+[assembly: ExportRenderer(typeof(EllipseView), typeof(SolvaLin.Droid.EllipseViewRenderer))]
 namespace SolvaLin.Droid
 {
     public class EllipseViewRenderer : ViewRenderer<EllipseView, EllipseDrawableView>

@@ -5,6 +5,7 @@ using Android.OS;
 using SolvaLin.Interfaces;
 using System.Collections.Generic;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SolvaLin.Droid.ExtraLocationValuesAndroid))]
 namespace SolvaLin.Droid
 {
     /// <summary>

@@ -1,10 +1,10 @@
 using Android.Content;
 using Android.Graphics.Drawables;
 using Android.Views;
-using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(SolvaLin.Custom_Controls.FlatButton), typeof(SolvaLin.Droid.FlatButtonRendererAndroid))]
 namespace SolvaLin.Droid
 {
     /// <summary>

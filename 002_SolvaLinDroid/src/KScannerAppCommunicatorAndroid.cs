@@ -2,11 +2,13 @@ using Android.App;
 using SolvaLin.Interfaces;
 using System.Runtime.CompilerServices;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SolvaLin.Droid.KScannerAppCommunicatorAndroid))]
 namespace SolvaLin.Droid
 {
     internal class KScannerAppCommunicatorAndroid : IKScannerCommunicator
     {
         const string SCANNER_APP_PACKAGE_NAME = "com.daldarix.kscanner";
+        internal const string SCANNER_DATA_ACTION = SCANNER_APP_PACKAGE_NAME + ".SCANNER_DATA";
 
 
         /// <summary>

@@ -4,17 +4,14 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.Graphics.Drawables;
-using Android.Hardware.Display;
 using Android.OS;
 using Android.Util;
 using Android.Views;
 using AndroidX.DocumentFile.Provider;
-using SolvaLin.AppLinks;
 using SolvaLin.MessagingCenter_Classes;
 using SolvaLin.Utils;
 using Plugin.CurrentActivity;
 using Rg.Plugins.Popup;
-using Rg.Plugins.Popup.Contracts;
 using ImageCircle.Forms.Plugin.Droid;
 using PanCardView.Droid;
 using Poz1.NFCForms.Abstract;
@@ -27,13 +24,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms.Platform.Android.AppLinks;
 using Xamarin.Essentials;
-using SolvaLin.Controls;
 using System.Linq;
 
 using Android.Runtime;
-using Java.IO;
-using Android.Preferences;
-using Android.Views.InputMethods;
 using SolvaLin.RD8K;
 
 namespace SolvaLin.Droid
@@ -67,9 +60,12 @@ namespace SolvaLin.Droid
             Forms.Init(this, bundle);
             AndroidAppLinks.Init(this);
 
-            // The receivers are only built here; registering them is left to other code.
             karBroadcastReceiver = new ARDataBroadcastReceiver((MainActivity)this);
             kscannerBroadcastReceiver = new KScannerBroadcastReceiver();
+            var karFilter = new IntentFilter("com.DaldaRix.KAR.RECORDED_POINT");
+            karFilter.AddAction("com.DaldaRix.KAR.RECORDED_LINE");
+            RegisterReceiver(karBroadcastReceiver, karFilter);
+            RegisterReceiver(kscannerBroadcastReceiver, new IntentFilter(KScannerAppCommunicatorAndroid.SCANNER_DATA_ACTION));
             Popup.Init(this);
             CardsViewRenderer.Preserve();
 
@@ -314,6 +310,13 @@ namespace SolvaLin.Droid
             }
 
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+        }
+
+        protected override void OnDestroy()
+        {
+            UnregisterReceiver(karBroadcastReceiver);
+            UnregisterReceiver(kscannerBroadcastReceiver);
+            base.OnDestroy();
         }
 
         //For NFC

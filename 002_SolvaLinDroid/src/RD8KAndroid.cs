@@ -9,6 +9,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SolvaLin.Droid.RD8KAndroid))]
 namespace SolvaLin.Droid
 {
     /// <summary>

@@ -1,0 +1,6 @@
+namespace SolvaLin.Extra_Permissions
+{
+    public interface IBluetoothPlatformPermissions
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace SolvaLin.GlobalEnums
+{
+    public enum DeviceSettingsPages
+    {
+        DevelopmentSettings,
+        LocaleSettings,
+    }
+}

@@ -1,0 +1,9 @@
+namespace SolvaLin.GlobalEnums
+{
+    public enum ToastPlacement
+    {
+        Top,
+        Center,
+        Bottom,
+    }
+}

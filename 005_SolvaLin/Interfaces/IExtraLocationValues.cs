@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace SolvaLin.Interfaces
+{
+    public interface IExtraLocationValues
+    {
+        Dictionary<string, string> GetLocationBundleExtras();
+    }
+}

@@ -1,0 +1,9 @@
+namespace SolvaLin.Interfaces
+{
+    public interface IKScannerCommunicator
+    {
+        bool ScannerAppInstalled();
+        void OpenScannerApp();
+        bool IsScanningSupported { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace SolvaLin.MessagingCenter_Classes
+{
+    public class BackupsDirectoryChanged
+    {
+    }
+}

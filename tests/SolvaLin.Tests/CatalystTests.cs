@@ -1,0 +1,200 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using AndroidHost;
+using CatalystFacade;
+using SolvaLin.Dependency_Interfaces;
+using SolvaLin.Droid;
+using SolvaLin.Event_Handlers_and_Event_Arguments;
+using Trimble.Ssi;
+using Trimble.Ssi.Gnss;
+using Trimble.Ssi.Interfaces.Gnss;
+using Trimble.Ssi.Interfaces.Gnss.Rtk;
+using Xamarin.Forms;
+using Xunit;
+
+namespace SolvaLin.Tests
+{
+    [Collection("Host")]
+    public class CatalystTests
+    {
+        const string Device = "R12 5831";
+        const string Channel7 = "InternalRadioLink { ChannelId = 7 }";
+
+        // The app logs in; the receiver in range is the one the settings name.
+        static ICatalyst Login(string surveytype = null, string port = "2101")
+        {
+            TestApp.Start();
+            Receiver.Name = Device;
+            Receiver.Channels.Clear();
+            Receiver.Channels.AddRange(new[] { new RadioChannel(3, 450.1), new RadioChannel(7, 458.525) });
+            var catalyst = DependencyService.Get<ICatalyst>();
+            catalyst.SetVRSSettings("R12", Device, "127.0.0.1", port, "surveyor", "secret", "MOUNT1", surveytype);
+            catalyst.TrimbleMobileManagerLogin();
+            return catalyst;
+        }
+
+        // Past the subscription check: the driver loads again and the status flow runs.
+        static ICatalyst Survey(string surveytype = null)
+        {
+            var catalyst = Login(surveytype);
+            MainActivity.Instance.InitializeCatalystConfiguration();
+            return catalyst;
+        }
+
+        static string[] Log()
+        {
+            lock (Host.Log)
+                return Host.Log.ToArray();
+        }
+
+        static void WaitFor(string line, int from = 0)
+        {
+            for (int i = 0; i < 100 && !Log().Skip(from).Contains(line); i++)
+                Task.Delay(100).Wait();
+        }
+
+        // Each line's first record since from comes after the one before.
+        static void InOrder(int from, params string[] lines)
+        {
+            var log = Log().Skip(from).ToList();
+            var at = lines.Select(l => log.IndexOf(l)).ToList();
+            Assert.True(at[0] >= 0 && at.SequenceEqual(at.OrderBy(i => i)), string.Join("\n", log));
+        }
+
+        [Fact]
+        public void LoginSendsTheTmmIntentAndRefusedSubscriptionShows()
+        {
+            var catalyst = Login();
+            Assert.True(catalyst.TMMLoggedIn);
+            Assert.Contains(Log(), l => l.StartsWith("activity for result 42 -> Intent { act=com.trimble.tmm.LOGIN"));
+
+            Host.Result(42, Result.Ok, new Intent().PutExtra("accountTID", "TID-AB12"));
+            Assert.Contains("catalyst subscription tid-ab12 refused", Log());
+            Assert.Contains("toast: Subscription not loaded: CAT_SUBSCRIPTION_NOT_VALID", Log());
+        }
+
+        [Fact]
+        public void OnDemandSendsTheTmmIntent()
+        {
+            TestApp.Start();
+            DependencyService.Get<ICatalyst>().TrimbleMobileManagerOnDemand();
+            Assert.Contains(Log(), l => l.StartsWith("activity for result 43 -> Intent { act=com.trimble.tmm.ONDEMAND"));
+        }
+
+        [Theory]
+        [InlineData(null, "catalyst survey RTX")]
+        [InlineData("VRS", "catalyst survey VRS surveyor@127.0.0.1:2101/MOUNT1")]
+        [InlineData("Rover", "catalyst survey StartRTXRover: " + Channel7 + ", RadioRoverSource { BaseStationIndex = 1, DataFormat = CmrPlus }, TRF_ETRF2000")]
+        public void DriverLoadedConnectsAndStartsTheSurveyTheSettingsName(string surveytype, string survey)
+        {
+            Survey(surveytype);
+            InOrder(0, "toast: driver loaded", "toast: Connected", survey, $"toast: {surveytype ?? "RTX"} survey: CAT_OK");
+        }
+
+        [Fact]
+        public void SetRoverLocationPlacesTheRadioBase()
+        {
+            var catalyst = Login("Base");
+            catalyst.SetRoverLocation(52.5, -1.25, 45.5);
+            MainActivity.Instance.InitializeCatalystConfiguration();
+            Assert.Contains($"catalyst survey StartRTXBase: {Channel7}, RadioBaseSource {{ Coordinates = Coordinates {{ Longitude = {-1.25 * Math.PI / 180}, Latitude = {52.5 * Math.PI / 180}, Height = 45.5 }}, StationIndex = 1, DataFormat = CmrPlus }}, TRF_ETRF2000", Log());
+            Assert.Contains("toast: Current R12 successfully set as base using 458.525MHz", Log());
+        }
+
+        [Fact]
+        public void ReceiverPositionsArriveAsLocationEvents()
+        {
+            var catalyst = Survey();
+            Receiver.ApcOffset = 0.087;
+            CatalystEventArgs got = null;
+            CatalystEventHandler handler = (s, e) => got = e;
+            catalyst.LocationEvent += handler;
+            Receiver.Report(new PositionUpdateArgs { Latitude = 52.61, Longitude = -1.12, Height = 71.3, NumberSatellites = 17, Solution = SolutionType.RtkFixed, ReferenceFrame = TargetReferenceFrame.TRF_ETRF2000 });
+            catalyst.LocationEvent -= handler;
+
+            Assert.Equal((52.61, -1.12, 71.3, 17, 0.087), (got.Latitude, got.Longitude, got.Height, got.NumberSatellites, got.ApcOffset));
+            Assert.Equal(("RtkFixed", "TRF_ETRF2000"), (got.Solution, got.ReferenceFrame));
+        }
+
+        [Fact]
+        public void EndingSurveyRestartsWhileBusyAndDisconnectsOtherwise()
+        {
+            var catalyst = Survey();
+            var from = Log().Length;
+            catalyst.DisconnectTrimbleSurvey();
+            WaitFor("catalyst survey RTX", from);
+            InOrder(from, "toast: Ending Survey", "catalyst survey RTX");
+            Assert.DoesNotContain("toast: Disconnected", Log().Skip(from));
+
+            CatalystConfiguration.Instance.isBusy = false;
+            from = Log().Length;
+            catalyst.DisconnectTrimbleSurvey();
+            WaitFor("toast: Disconnected", from);
+            InOrder(from, "toast: Ending Survey", "toast: Disconnected");
+            Assert.DoesNotContain(Log().Skip(from), l => l.StartsWith("catalyst survey") || l == "toast: Connected");
+        }
+
+        [Fact]
+        public void RestartTrimbleSurveyEndsTheSurveyAndConnectsAgain()
+        {
+            var catalyst = Survey();
+            CatalystConfiguration.Instance.isBusy = false;
+            var from = Log().Length;
+            catalyst.RestartTrimbleSurvey();
+            WaitFor("catalyst survey RTX", from);
+            InOrder(from, "toast: Ending Survey", "toast: Disconnected", "toast: Connected", "catalyst survey RTX");
+        }
+
+        [Fact]
+        public async Task NtripSourceListHoldsTheCastersMountPointsNoneWhenUnreachable()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var caster = Task.Run(async () =>
+            {
+                using var client = await listener.AcceptTcpClientAsync();
+                var reader = new StreamReader(client.GetStream());
+                var request = "";
+                for (var line = await reader.ReadLineAsync(); line != ""; line = await reader.ReadLineAsync())
+                    request += line + "\n";
+                await client.GetStream().WriteAsync(Encoding.ASCII.GetBytes("SOURCETABLE 200 OK\r\n\r\nCAS;caster;2101\r\nSTR;MOUNT1;Leicester\r\nNET;NET\r\nSTR;MOUNT2;Derby\r\nENDSOURCETABLE\r\n"));
+                return request;
+            });
+            var catalyst = Login(port: ((IPEndPoint)listener.LocalEndpoint).Port.ToString());
+
+            Assert.True(await catalyst.GetNTRIPSettings());
+            Assert.Equal(new[] { "MOUNT1", "MOUNT2" }, await catalyst.ReadNtripSourceList().Task);
+            Assert.Contains("Authorization: Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes("surveyor:secret")), await caster);
+
+            listener.Stop();
+            Assert.False(await catalyst.GetNTRIPSettings());
+            Assert.Null(await catalyst.ReadNtripSourceList().Task);
+        }
+
+        [Fact]
+        public void BaseAndRoverNeedAConnectedReceiverWithTheChannel()
+        {
+            TestApp.Start();
+            var facade = new CatalystFacadeWithBaseAndRover("app", Host.Application);
+            Assert.Equal((DriverReturnCode.SENSOR_NOT_CONNECTED, ""), facade.StartInternalRadioBaseSurvey(52.5, -1.25, 45.5));
+
+            Receiver.Name = Device;
+            Receiver.Channels.Clear();
+            Receiver.Channels.Add(new RadioChannel(3, 450.1));
+            facade.Connect(Device);
+            var missing = (DriverReturnCode.CAT_LIVEDATA_OPTION_MISSING, "Error: 458.525MHz not available");
+            Assert.Equal(missing, facade.StartInternalRadioBaseSurvey(52.5, -1.25, 45.5));
+            Assert.Equal(missing, facade.StartInternalRadioRoverSurvey());
+
+            Receiver.Channels.Add(new RadioChannel(7, 458.525));
+            Assert.Equal((DriverReturnCode.CAT_OK, "Base position still needs to be configured"), facade.StartInternalRadioBaseSurvey(0, 0, 0));
+        }
+    }
+}
