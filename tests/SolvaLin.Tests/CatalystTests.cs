@@ -54,9 +54,10 @@ namespace SolvaLin.Tests
                 return Host.Log.ToArray();
         }
 
+        // Until the line is recorded since from and the record stops growing.
         static void WaitFor(string line, int from = 0)
         {
-            for (int i = 0; i < 100 && !Log().Skip(from).Contains(line); i++)
+            for (int i = 0, n = -1; i < 100 && (n != (n = Log().Length) || !Log().Skip(from).Contains(line)); i++)
                 Task.Delay(100).Wait();
         }
 
@@ -92,7 +93,7 @@ namespace SolvaLin.Tests
         [InlineData(null, "catalyst survey RTX")]
         [InlineData("VRS", "catalyst survey VRS surveyor@127.0.0.1:2101/MOUNT1")]
         [InlineData("Rover", "catalyst survey StartRTXRover: " + Channel7 + ", RadioRoverSource { BaseStationIndex = 1, DataFormat = CmrPlus }, TRF_ETRF2000")]
-        public void DriverLoadedConnectsAndStartsTheSurveyTheSettingsName(string surveytype, string survey)
+        public void DriverLoadedConnectsAndStartsTheNamedSurvey(string surveytype, string survey)
         {
             Survey(surveytype);
             InOrder(0, "toast: driver loaded", "toast: Connected", survey, $"toast: {surveytype ?? "RTX"} survey: CAT_OK");
@@ -101,8 +102,7 @@ namespace SolvaLin.Tests
         [Fact]
         public void SetRoverLocationPlacesTheRadioBase()
         {
-            var catalyst = Login("Base");
-            catalyst.SetRoverLocation(52.5, -1.25, 45.5);
+            Login("Base").SetRoverLocation(52.5, -1.25, 45.5);
             MainActivity.Instance.InitializeCatalystConfiguration();
             Assert.Contains($"catalyst survey StartRTXBase: {Channel7}, RadioBaseSource {{ Coordinates = Coordinates {{ Longitude = {-1.25 * Math.PI / 180}, Latitude = {52.5 * Math.PI / 180}, Height = 45.5 }}, StationIndex = 1, DataFormat = CmrPlus }}, TRF_ETRF2000", Log());
             Assert.Contains("toast: Current R12 successfully set as base using 458.525MHz", Log());
@@ -116,10 +116,10 @@ namespace SolvaLin.Tests
             CatalystEventArgs got = null;
             CatalystEventHandler handler = (s, e) => got = e;
             catalyst.LocationEvent += handler;
-            Receiver.Report(new PositionUpdateArgs { Latitude = 52.61, Longitude = -1.12, Height = 71.3, NumberSatellites = 17, Solution = SolutionType.RtkFixed, ReferenceFrame = TargetReferenceFrame.TRF_ETRF2000 });
+            Receiver.Report(new PositionUpdateArgs { Latitude = 52.61, Longitude = -1.12, Height = 71.3, Solution = SolutionType.RtkFixed, ReferenceFrame = TargetReferenceFrame.TRF_ETRF2000 });
             catalyst.LocationEvent -= handler;
 
-            Assert.Equal((52.61, -1.12, 71.3, 17, 0.087), (got.Latitude, got.Longitude, got.Height, got.NumberSatellites, got.ApcOffset));
+            Assert.Equal((52.61, -1.12, 71.3, 0.087), (got.Latitude, got.Longitude, got.Height, got.ApcOffset));
             Assert.Equal(("RtkFixed", "TRF_ETRF2000"), (got.Solution, got.ReferenceFrame));
         }
 
@@ -153,7 +153,7 @@ namespace SolvaLin.Tests
         }
 
         [Fact]
-        public async Task NtripSourceListHoldsTheCastersMountPointsNoneWhenUnreachable()
+        public async Task NtripSourceListHasTheCastersMountPointsNoneWhenUnreachable()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
