@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Threading;
 using Android.Graphics.Drawables;
 using Android.Views;
 using AndroidHost;
@@ -29,11 +28,6 @@ namespace SolvaLin.Tests
 
         static void Touch(Android.Views.View view, MotionEventActions action) => view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, 0, 0, 0));
 
-        /// <summary>
-        /// The host's ticker runs animations on another thread: wait until the element's ScaleTo has finished.
-        /// </summary>
-        static bool Settles(Button button) => SpinWait.SpinUntil(() => !button.AnimationIsRunning("ScaleTo"), 2000);
-
         static int Px(double dp) => (int)(dp * Host.Display.Density);
 
         [Fact]
@@ -44,12 +38,11 @@ namespace SolvaLin.Tests
             var control = Render<CustomButtonRendererAndroid>(button).Control;
 
             Touch(control, MotionEventActions.Down);
-            Assert.True(Settles(button));
             Assert.Equal(0.95, button.Scale);
             Assert.Empty(ran);
             Touch(control, MotionEventActions.Up);
-            Assert.True(Settles(button));
-            Assert.Equal((1d, new object[] { "go" }), (button.Scale, ran.ToArray()));
+            Assert.Equal(1, button.Scale);
+            Assert.Equal(new object[] { "go" }, ran);
         }
 
         [Fact]
@@ -62,7 +55,6 @@ namespace SolvaLin.Tests
 
             renderer.SetElement(button);
             Touch(control, MotionEventActions.Up);
-            Assert.True(Settles(button));
             renderer.Dispose();
             Touch(control, MotionEventActions.Up);
             Assert.Equal(new object[] { "new" }, ran);

@@ -72,7 +72,7 @@ namespace Xamarin.Forms.Platform.Android
             public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
             public void BeginInvokeOnMainThread(Action action) => action();
-            public Ticker CreateTicker() => new TimerTicker();
+            public Ticker CreateTicker() => new AnimationsOffTicker();
             public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
             public string GetHash(string input) => Convert.ToHexString(MD5.HashData(System.Text.Encoding.UTF8.GetBytes(input)));
             public string GetMD5Hash(string input) => GetHash(input);
@@ -90,13 +90,16 @@ namespace Xamarin.Forms.Platform.Android
             public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(view.WidthRequest, view.HeightRequest));
         }
 
-        class TimerTicker : Ticker
+        /// <summary>
+        /// Animations are off on this device, as with Android's animator duration scale at 0: each goes straight to its end.
+        /// </summary>
+        class AnimationsOffTicker : Ticker
         {
-            Timer timer;
+            public override bool SystemEnabled => false;
 
-            protected override void EnableTimer() => timer = new Timer(_ => SendSignals(), null, 0, 15);
+            protected override void EnableTimer() { }
 
-            protected override void DisableTimer() => timer?.Dispose();
+            protected override void DisableTimer() { }
         }
     }
 }
