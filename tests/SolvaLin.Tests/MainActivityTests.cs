@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Android;
 using Android.App;
 using Android.Content;
@@ -8,6 +9,7 @@ using Android.Content.PM;
 using Android.Nfc;
 using Android.Views;
 using AndroidHost;
+using SolvaLin.Dependency_Interfaces;
 using SolvaLin.Droid;
 using SolvaLin.MessagingCenter_Classes;
 using SolvaLin.Utils;
@@ -101,6 +103,28 @@ namespace SolvaLin.Tests
         {
             Host.Result(request, result, new Intent());
             Assert.Equal(toast, Host.Log.SingleOrDefault(l => l.StartsWith("toast:"))?.Substring(7).Trim());
+        }
+
+        [Fact]
+        public void OnDemandOkStartsTheLocationServiceOnceThenRestartsTheSurvey()
+        {
+            App.locationService = null;
+            Trimble.Ssi.Receiver.Name = "R12";
+            DependencyService.Get<ICatalyst>().SetVRSSettings("R12", "R12", null, null, null, null, null, "RTX");
+            Host.Result(43, Result.Ok, new Intent());
+            Assert.True(SpinWait.SpinUntil(() => App.locationService?.TMMLoggedIn == true && Logged("activity for result 42"), 10000));
+            main.InitializeCatalystConfiguration();
+            Assert.True(SpinWait.SpinUntil(() => Logged("catalyst survey RTX"), 10000));
+            Trimble.Ssi.Receiver.Report(new CatalystFacade.PositionUpdateArgs { Latitude = 52.5 });
+            Assert.Equal(52.5, App.LastPosition.Latitude);
+
+            var service = App.locationService;
+            lock (Host.Log)
+                Host.Log.Clear();
+            Host.Result(43, Result.Ok, new Intent());
+            Assert.True(SpinWait.SpinUntil(() => Logged("toast: Connected"), 10000));
+            Assert.Same(service, App.locationService);
+            Assert.False(Logged("activity for result 42"));
         }
 
         [Fact]
