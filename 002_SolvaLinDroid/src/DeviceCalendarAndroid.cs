@@ -110,7 +110,7 @@ namespace SolvaLin.Droid
                 // The reminder fires 5 minutes before the start, as an alert.
                 reminderValues.Put("event_id", eventID);
                 reminderValues.Put("minutes", 5);
-                reminderValues.Put("method", Android.Provider.RemindersMethod.Alert.ToString());
+                reminderValues.Put("method", (int)Android.Provider.RemindersMethod.Alert);
 
                 Android.App.Application.Context.ContentResolver.Insert(CalendarContract.Reminders.ContentUri, reminderValues);
 

@@ -68,7 +68,7 @@ namespace SolvaLin.Tests
             Assert.Equal(new object[] { 1, "Survey", "Site A", TimeZoneInfo.Local.Id, true, false }, new[] { ev["calendar_id"], ev["title"], ev["description"], ev["eventTimezone"], ev["hasAlarm"], ev.ContainsKey("rrule") });
             AssertAt(start, (long)ev["dtstart"]);
             AssertAt(end, (long)ev["dtend"]);
-            Assert.Equal(new[] { ev["_id"], 5, "Alert" }, new[] { reminder["event_id"], reminder["minutes"], reminder["method"] });
+            Assert.Equal(new object[] { ev["_id"], 5, 1 }, new[] { reminder["event_id"], reminder["minutes"], reminder["method"] });
         }
 
         [Theory]

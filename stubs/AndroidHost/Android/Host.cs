@@ -63,6 +63,8 @@ namespace AndroidHost
             PackageName = File.Exists(manifest) ? XDocument.Load(manifest).Root.Attribute("package").Value : "app";
             DataDirectory = Path.Combine(Path.GetTempPath(), "androidhost-" + System.Environment.ProcessId, PackageName);
             Directory.CreateDirectory(DataDirectory);
+            // The app's own data folder, where Android's LocalApplicationData points.
+            System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataDirectory);
             Application = new Application();
         }
 
