@@ -28,8 +28,6 @@ namespace Android.Widget
         public ArrayAdapter(Context context, int textViewResourceId, IList<T> objects) => items = objects;
 
         public int Count => items.Count;
-
-        public T GetItem(int position) => items[position];
     }
 
     public class ListView : ViewGroup

@@ -146,9 +146,8 @@ namespace Android.Widget
     public partial class Toast : Java.Lang.Object
     {
         public string Text { get; private set; }
-        public ToastLength Duration { get; private set; }
 
-        public static Toast MakeText(Android.Content.Context context, string text, ToastLength duration) => new Toast { Text = text, Duration = duration };
+        public static Toast MakeText(Android.Content.Context context, string text, ToastLength duration) => new Toast { Text = text };
 
         public void Show() => Host.Record($"toast: {Text}");
     }

@@ -1,9 +1,7 @@
 // Stand-in for Xamarin.Forms' Android platform (Xamarin.Forms.Platform.Android): FormsAppCompatActivity, Forms.Init
 // and AndroidAppLinks. The real Xamarin.Forms core from NuGet does the rest once Forms.Init hands it these services.
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Threading;
@@ -36,15 +34,12 @@ namespace Xamarin.Forms.Platform.Android
     public static class Forms
     {
         public static bool IsInitialized { get; private set; }
-        public static Context Context { get; private set; }
 
         public static void SetFlags(params string[] flags) => Device.SetFlags(flags);
 
         public static void Init(Context activity, Bundle bundle)
         {
-            Context = activity;
             Device.PlatformServices = new PlatformServices();
-            Device.Info = new DeviceInfo();
             DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
             IsInitialized = true;
@@ -53,13 +48,6 @@ namespace Xamarin.Forms.Platform.Android
         class SystemResourcesProvider : ISystemResourcesProvider
         {
             public IResourceDictionary GetSystemResources() => new ResourceDictionary();
-        }
-
-        class DeviceInfo : Xamarin.Forms.Internals.DeviceInfo
-        {
-            public override Size PixelScreenSize => new Size(Host.Display.WidthPixels, Host.Display.HeightPixels);
-            public override Size ScaledScreenSize => new Size(Host.Display.WidthPixels / Host.Display.Density, Host.Display.HeightPixels / Host.Display.Density);
-            public override double ScalingFactor => Host.Display.Density;
         }
 
         /// <summary>
