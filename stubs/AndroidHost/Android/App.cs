@@ -92,8 +92,8 @@ namespace Android.App
 
     public partial class Activity : ContextWrapper
     {
-        Activity caller;
-        int callerRequestCode;
+        internal Activity Caller;
+        internal int CallerRequestCode;
         Result resultCode = Result.Canceled;
         Intent resultData;
 
@@ -136,15 +136,7 @@ namespace Android.App
                 Host.Record($"activity for result {requestCode} -> {intent}");
                 return;
             }
-            Host.Record($"start activity {intent.ComponentType.Name} for result {requestCode}");
-            var activity = (Activity)Activator.CreateInstance(intent.ComponentType);
-            activity.Intent = intent;
-            activity.caller = this;
-            activity.callerRequestCode = requestCode;
-            Host.Current = activity;
-            activity.OnCreate(new Bundle());
-            if (Host.Current == activity)
-                activity.OnResume();
+            Host.Launch(intent.ComponentType, intent, this, requestCode);
         }
 
         public void SetResult(Result resultCode, Intent data = null)
@@ -160,11 +152,11 @@ namespace Android.App
             OnPause();
             OnStop();
             OnDestroy();
-            if (caller == null)
+            if (Caller == null)
                 return;
-            Host.Current = caller;
-            caller.OnActivityResult(callerRequestCode, resultCode, resultData);
-            caller.OnResume();
+            Host.Current = Caller;
+            Caller.OnActivityResult(CallerRequestCode, resultCode, resultData);
+            Caller.OnResume();
         }
     }
 

@@ -81,14 +81,19 @@ namespace AndroidHost
             .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
             .FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
 
-        public static Activity Launch(Type activityType, Intent intent = null)
+        /// <summary>
+        /// Starts the activity; with a caller, its result goes back to the caller when it finishes.
+        /// </summary>
+        public static Activity Launch(Type activityType, Intent intent = null, Activity caller = null, int requestCode = 0)
         {
             var activity = (Activity)Activator.CreateInstance(activityType);
             activity.Intent = intent ?? new Intent(Application, activityType);
+            activity.Caller = caller;
+            activity.CallerRequestCode = requestCode;
             var theme = activityType.GetCustomAttribute<ActivityAttribute>()?.Theme;
             if (theme != null)
                 activity.SetTheme(ResourceId(theme));
-            Record($"start activity {activityType.Name}");
+            Record($"start activity {activityType.Name}{(caller != null ? $" for result {requestCode}" : "")}");
             Current = activity;
             activity.PerformCreate(new Bundle());
             if (Current == activity)
