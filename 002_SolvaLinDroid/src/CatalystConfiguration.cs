@@ -50,7 +50,6 @@ namespace SolvaLin.Droid
                 _facade = new CatalystFacadeWithBaseAndRover(APP_GUID, context);
                 _facade.PositionUpdate += (sender, e) => PositionUpdateHandler?.Invoke(this, e);
             }
-            SensorStatus("driver loaded");
         }
 
         public void SetCatalystSettings(string driver, string bluetoothDevice, string server, string port, string username, string password, string source, string surveytype)
@@ -77,6 +76,9 @@ namespace SolvaLin.Droid
         public void BeginLoadSubcription(string tid)
         {
             var status = _facade.LoadSubscription(tid);
+            isBusy = false;
+            if (status == DriverReturnCode.CAT_OK)
+                SensorStatus("driver loaded");
             SurveyStatus(status == DriverReturnCode.CAT_OK ? "Subscription loaded" : $"Subscription not loaded: {status}");
         }
 

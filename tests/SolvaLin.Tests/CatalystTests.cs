@@ -40,11 +40,15 @@ namespace SolvaLin.Tests
             return catalyst;
         }
 
-        // Past the subscription check: the driver loads again and the status flow runs.
-        static ICatalyst Survey(string surveytype = null)
+        // Logged in, the subscription answer in, then the survey restarted as the app does on a later on-demand login.
+        static ICatalyst Restarted(string surveytype, string until, string inRange = Device)
         {
             var catalyst = Login(surveytype);
-            MainActivity.Instance.InitializeCatalystConfiguration();
+            Receiver.Name = inRange;
+            catalyst.SetRoverLocation(52.5, -1.25, 45.5);
+            Host.Result(42, Result.Ok, new Intent().PutExtra("accountTID", "TID-AB12"));
+            catalyst.RestartTrimbleSurvey();
+            WaitFor(until);
             return catalyst;
         }
 
@@ -79,6 +83,7 @@ namespace SolvaLin.Tests
             Host.Result(42, Result.Ok, new Intent().PutExtra("accountTID", "TID-AB12"));
             Assert.Contains("catalyst subscription tid-ab12 refused", Log());
             Assert.Contains("toast: Subscription not loaded: CAT_SUBSCRIPTION_NOT_VALID", Log());
+            Assert.DoesNotContain(Log(), l => l.StartsWith("catalyst survey") || l.Contains("driver loaded") || l.Contains("Connected"));
         }
 
         [Fact]
@@ -93,63 +98,37 @@ namespace SolvaLin.Tests
         [InlineData(null, "catalyst survey RTX")]
         [InlineData("VRS", "catalyst survey VRS surveyor@127.0.0.1:2101/MOUNT1")]
         [InlineData("Rover", "catalyst survey StartRTXRover: " + Channel7 + ", RadioRoverSource { BaseStationIndex = 1, DataFormat = CmrPlus }, TRF_ETRF2000")]
-        public void DriverLoadedConnectsAndStartsTheNamedSurvey(string surveytype, string survey)
+        [InlineData("Base", "catalyst survey StartRTXBase: " + Channel7 + ", RadioBaseSource { Coordinates = Coordinates { Longitude = -0.02181661564992912, Latitude = 0.9162978572970231, Height = 45.5 }, StationIndex = 1, DataFormat = CmrPlus }, TRF_ETRF2000")]
+        public void RestartConnectsToTheNamedReceiverAndTheSurveyIsRefused(string surveytype, string survey)
         {
-            Survey(surveytype);
-            InOrder(0, "toast: driver loaded", "toast: Connected", survey, $"toast: {surveytype ?? "RTX"} survey: CAT_OK");
-        }
+            var refused = $"toast: {surveytype ?? "RTX"} survey: CAT_SUBSCRIPTION_NOT_VALID";
+            var catalyst = Restarted(surveytype, refused);
+            InOrder(0, "toast: Subscription not loaded: CAT_SUBSCRIPTION_NOT_VALID", "toast: Connected", survey, refused);
 
-        [Fact]
-        public void SetRoverLocationPlacesTheRadioBase()
-        {
-            Login("Base").SetRoverLocation(52.5, -1.25, 45.5);
-            MainActivity.Instance.InitializeCatalystConfiguration();
-            Assert.Contains($"catalyst survey StartRTXBase: {Channel7}, RadioBaseSource {{ Coordinates = Coordinates {{ Longitude = {-1.25 * Math.PI / 180}, Latitude = {52.5 * Math.PI / 180}, Height = 45.5 }}, StationIndex = 1, DataFormat = CmrPlus }}, TRF_ETRF2000", Log());
-            Assert.Contains("toast: Current R12 successfully set as base using 458.525MHz", Log());
-        }
-
-        [Fact]
-        public void ReceiverPositionsArriveAsLocationEvents()
-        {
-            var catalyst = Survey();
-            Receiver.ApcOffset = 0.087;
             CatalystEventArgs got = null;
             CatalystEventHandler handler = (s, e) => got = e;
             catalyst.LocationEvent += handler;
-            Receiver.Report(new PositionUpdateArgs { Latitude = 52.61, Longitude = -1.12, Height = 71.3, Solution = SolutionType.RtkFixed, ReferenceFrame = TargetReferenceFrame.TRF_ETRF2000 });
+            Receiver.Report(new PositionUpdateArgs { Latitude = 52.61, Longitude = -1.12, Solution = SolutionType.RtkFixed });
             catalyst.LocationEvent -= handler;
-
-            Assert.Equal((52.61, -1.12, 71.3, 0.087), (got.Latitude, got.Longitude, got.Height, got.ApcOffset));
-            Assert.Equal(("RtkFixed", "TRF_ETRF2000"), (got.Solution, got.ReferenceFrame));
+            Assert.Null(got);
         }
 
         [Fact]
-        public void EndingSurveyRestartsWhileBusyAndDisconnectsOtherwise()
+        public void RestartWithTheNamedReceiverOutOfRangeStartsNoSurvey()
         {
-            var catalyst = Survey();
-            var from = Log().Length;
-            catalyst.DisconnectTrimbleSurvey();
-            WaitFor("catalyst survey RTX", from);
-            InOrder(from, "toast: Ending Survey", "catalyst survey RTX");
-            Assert.DoesNotContain("toast: Disconnected", Log().Skip(from));
+            Restarted(null, "toast: Unable to connect: SENSOR_NOT_FOUND", "R10 0001");
+            Assert.DoesNotContain(Log(), l => l.StartsWith("catalyst survey"));
+        }
 
-            CatalystConfiguration.Instance.isBusy = false;
-            from = Log().Length;
+        [Fact]
+        public void DisconnectAfterALoginDisconnectsTheReceiver()
+        {
+            var catalyst = Restarted(null, "toast: RTX survey: CAT_SUBSCRIPTION_NOT_VALID");
+            var from = Log().Length;
             catalyst.DisconnectTrimbleSurvey();
             WaitFor("toast: Disconnected", from);
-            InOrder(from, "toast: Ending Survey", "toast: Disconnected");
-            Assert.DoesNotContain(Log().Skip(from), l => l.StartsWith("catalyst survey") || l == "toast: Connected");
-        }
-
-        [Fact]
-        public void RestartTrimbleSurveyEndsTheSurveyAndConnectsAgain()
-        {
-            var catalyst = Survey();
-            CatalystConfiguration.Instance.isBusy = false;
-            var from = Log().Length;
-            catalyst.RestartTrimbleSurvey();
-            WaitFor("catalyst survey RTX", from);
-            InOrder(from, "toast: Ending Survey", "toast: Disconnected", "toast: Connected", "catalyst survey RTX");
+            Assert.Contains("toast: Disconnected", Log().Skip(from));
+            Assert.DoesNotContain(Log().Skip(from), l => l.StartsWith("catalyst survey") || l == "toast: Ending Survey");
         }
 
         [Fact]
@@ -194,7 +173,7 @@ namespace SolvaLin.Tests
             Assert.Equal(missing, facade.StartInternalRadioRoverSurvey());
 
             Receiver.Channels.Add(new RadioChannel(7, 458.525));
-            Assert.Equal((DriverReturnCode.CAT_OK, "Base position still needs to be configured"), facade.StartInternalRadioBaseSurvey(0, 0, 0));
+            Assert.Equal((DriverReturnCode.CAT_SUBSCRIPTION_NOT_VALID, "Base position still needs to be configured"), facade.StartInternalRadioBaseSurvey(0, 0, 0));
         }
     }
 }

@@ -113,10 +113,6 @@ namespace SolvaLin.Tests
             DependencyService.Get<ICatalyst>().SetVRSSettings("R12", "R12", null, null, null, null, null, "RTX");
             Host.Result(43, Result.Ok, new Intent());
             Assert.True(SpinWait.SpinUntil(() => App.locationService?.TMMLoggedIn == true && Logged("activity for result 42"), 10000));
-            main.InitializeCatalystConfiguration();
-            Assert.True(SpinWait.SpinUntil(() => Logged("catalyst survey RTX"), 10000));
-            Trimble.Ssi.Receiver.Report(new CatalystFacade.PositionUpdateArgs { Latitude = 52.5 });
-            Assert.Equal(52.5, App.LastPosition.Latitude);
 
             var service = App.locationService;
             lock (Host.Log)

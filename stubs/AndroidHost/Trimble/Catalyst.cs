@@ -1,5 +1,6 @@
 // Stand-in for Trimble's Catalyst SDK (CatalystFacade, Trimble.Ssi) and the GNSS receiver it drives: the receiver in range,
-// the channels it scans and the positions it reports are what the test or try sets; the subscription check always refuses.
+// the channels it scans and the positions it reports are what the test or try sets; the subscription check always refuses,
+// so every survey is refused too.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,6 +38,7 @@ namespace CatalystFacade.Droid
     public class CatalystFacade
     {
         protected Sensor _sensor = new Sensor();
+        bool subscriptionLoaded;
 
         public CatalystFacade(string appGuid, Context context)
         {
@@ -52,6 +54,7 @@ namespace CatalystFacade.Droid
         public DriverReturnCode LoadSubscription(string tid)
         {
             Host.Record($"catalyst subscription {tid} refused");
+            subscriptionLoaded = false;
             return DriverReturnCode.CAT_SUBSCRIPTION_NOT_VALID;
         }
 
@@ -96,8 +99,10 @@ namespace CatalystFacade.Droid
         {
             if (!IsSensorConnected())
                 return DriverReturnCode.SENSOR_NOT_CONNECTED;
-            Receiver.Survey = survey;
             Host.Record($"catalyst survey {survey}");
+            if (!subscriptionLoaded)
+                return DriverReturnCode.CAT_SUBSCRIPTION_NOT_VALID;
+            Receiver.Survey = survey;
             return DriverReturnCode.CAT_OK;
         }
     }
