@@ -64,8 +64,8 @@ namespace SolvaLin.Droid
             kscannerBroadcastReceiver = new KScannerBroadcastReceiver();
             var karFilter = new IntentFilter("com.DaldaRix.KAR.RECORDED_POINT");
             karFilter.AddAction("com.DaldaRix.KAR.RECORDED_LINE");
-            RegisterReceiver(karBroadcastReceiver, karFilter);
-            RegisterReceiver(kscannerBroadcastReceiver, new IntentFilter(KScannerAppCommunicatorAndroid.SCANNER_DATA_ACTION));
+            RegisterReceiver(karBroadcastReceiver, karFilter, ReceiverFlags.Exported);
+            RegisterReceiver(kscannerBroadcastReceiver, new IntentFilter(KScannerAppCommunicatorAndroid.SCANNER_DATA_ACTION), ReceiverFlags.Exported);
             Popup.Init(this);
             CardsViewRenderer.Preserve();
 

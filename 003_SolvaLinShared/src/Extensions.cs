@@ -6,7 +6,7 @@ namespace SolvaLin.Shared
 	public static class Extensions
 	{
 		/// <summary>
-		/// Matches are exact and case-sensitive; any other text, including null, gives UKOSTN.
+		/// Matches are exact and case-sensitive; any other text, including null, gives defaultValue.
 		/// </summary>
 		public static CoordinateSystems ToCoordinateSystem(this string coordinateSystem, CoordinateSystems defaultValue = CoordinateSystems.UKOSTN)
 		{
@@ -25,7 +25,7 @@ namespace SolvaLin.Shared
 				return CoordinateSystems.ITM;
 			}
 
-			return CoordinateSystems.UKOSTN;
+			return defaultValue;
 		}
 	}
 

@@ -24,7 +24,7 @@ namespace Xamarin.Essentials
         public static void Init(Activity activity, Android.OS.Bundle bundle) => CurrentActivity = activity;
 
         public static void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) =>
-            Host.Record($"essentials permissions result {requestCode}: {string.Join(", ", permissions.Select((p, i) => $"{p}={(i < grantResults.Length ? grantResults[i] : Permission.Denied)}"))}");
+            Host.Record($"essentials permissions result {requestCode}: {(grantResults.Contains(Permission.Denied) ? PermissionStatus.Denied : PermissionStatus.Granted)}");
     }
 
     public static class Permissions

@@ -1,5 +1,6 @@
 // The Android host's part of starting the app: finds the MainLauncher activity, starts it as Android does, prints what
-// the app sends out, and feeds it host events from standard input, one a line:
+// the app sends out, and feeds it host events from standard input, one a line (its arguments are the actions that other
+// apps on the device answer):
 //   key KEYCODE | broadcast ACTION [name=value ...] | result REQUEST RESULT [name=value ...] (uri=... sets the data URI)
 using System;
 using System.IO;
@@ -14,8 +15,9 @@ namespace Launcher
 {
     public static class Program
     {
-        public static void Main()
+        public static void Main(string[] answeredActions)
         {
+            Host.AnsweredActions.UnionWith(answeredActions);
             foreach (var dll in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
                 Assembly.LoadFrom(dll);
             Host.ProcessKilled += () => Environment.Exit(0);

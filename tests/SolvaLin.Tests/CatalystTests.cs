@@ -36,6 +36,7 @@ namespace SolvaLin.Tests
             Receiver.Channels.AddRange(new[] { new RadioChannel(3, 450.1), new RadioChannel(7, 458.525) });
             var catalyst = DependencyService.Get<ICatalyst>();
             catalyst.SetVRSSettings("R12", Device, "127.0.0.1", port, "surveyor", "secret", "MOUNT1", surveytype);
+            Host.AnsweredActions.Add("com.trimble.tmm.LOGIN");
             catalyst.TrimbleMobileManagerLogin();
             return catalyst;
         }
@@ -74,8 +75,12 @@ namespace SolvaLin.Tests
         }
 
         [Fact]
-        public void LoginSendsTheTmmIntentAndRefusedSubscriptionShows()
+        public void LoginSendsTheTmmIntentWhereAnsweredAndRefusedSubscriptionShows()
         {
+            TestApp.Start();
+            DependencyService.Get<ICatalyst>().TrimbleMobileManagerLogin();
+            Assert.DoesNotContain(Log(), l => l.StartsWith("activity for result 42"));
+
             var catalyst = Login();
             Assert.True(catalyst.TMMLoggedIn);
             Assert.Contains(Log(), l => l.StartsWith("activity for result 42 -> Intent { act=com.trimble.tmm.LOGIN"));
@@ -90,6 +95,7 @@ namespace SolvaLin.Tests
         public void OnDemandSendsTheTmmIntent()
         {
             TestApp.Start();
+            Host.AnsweredActions.Add("com.trimble.tmm.ONDEMAND");
             DependencyService.Get<ICatalyst>().TrimbleMobileManagerOnDemand();
             Assert.Contains(Log(), l => l.StartsWith("activity for result 43 -> Intent { act=com.trimble.tmm.ONDEMAND"));
         }

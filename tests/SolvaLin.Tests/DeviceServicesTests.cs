@@ -41,9 +41,13 @@ namespace SolvaLin.Tests
         static long Extra(string intent, string name) => long.Parse(Regex.Match(intent, $@"\b{name}=(\d+)").Groups[1].Value);
 
         [Fact]
-        public async Task AddEventLaunchesTheCalendarInsertScreen()
+        public async Task AddEventLaunchesTheCalendarInsertScreenWhereACalendarAppAnswers()
         {
             var answer = await DependencyService.Get<IDeviceCalendar>().AddEvent(Survey(true));
+            Assert.Equal((false, "Unable to Launch Device Calendar"), (answer.Success, answer.Message));
+
+            Host.AnsweredActions.Add(Intent.ActionInsert);
+            answer = await DependencyService.Get<IDeviceCalendar>().AddEvent(Survey(true));
 
             Assert.True(answer.Success);
             Assert.Equal("Device Calendar Launched", answer.Message);

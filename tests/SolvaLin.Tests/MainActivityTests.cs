@@ -109,6 +109,7 @@ namespace SolvaLin.Tests
         public void OnDemandOkStartsTheLocationServiceOnceThenRestartsTheSurvey()
         {
             App.locationService = null;
+            Host.AnsweredActions.Add("com.trimble.tmm.LOGIN");
             Trimble.Ssi.Receiver.Name = "R12";
             DependencyService.Get<ICatalyst>().SetVRSSettings("R12", "R12", null, null, null, null, null, "RTX");
             Host.Result(43, Result.Ok, new Intent());
@@ -163,13 +164,13 @@ namespace SolvaLin.Tests
         }
 
         [Theory]
-        [InlineData(33, Permission.Granted)]
-        [InlineData(32, Permission.Denied)]
-        public void StoragePermissionResultsOnApi33AreGrantedToEssentials(int sdk, Permission expected)
+        [InlineData(33, "Granted")]
+        [InlineData(32, "Denied")]
+        public void StoragePermissionResultsOnApi33AreGrantedToEssentials(int sdk, string expected)
         {
             Host.SdkInt = sdk;
-            main.OnRequestPermissionsResult(7, new[] { Manifest.Permission.ReadExternalStorage }, new[] { Permission.Denied });
-            Assert.True(Logged($"essentials permissions result 7: {Manifest.Permission.ReadExternalStorage}={expected}"));
+            main.OnRequestPermissionsResult(7, new[] { Manifest.Permission.ReadExternalStorage, Manifest.Permission.WriteExternalStorage }, new[] { Permission.Denied, Permission.Denied });
+            Assert.True(Logged($"essentials permissions result 7: {expected}"));
         }
     }
 }

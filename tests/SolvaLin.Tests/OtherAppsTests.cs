@@ -34,6 +34,7 @@ namespace SolvaLin.Tests
             Assert.Empty(Host.Log);
 
             Host.InstalledPackages.Add(KAR);
+            Host.AnsweredActions.UnionWith(new[] { $"{KAR}.LAUNCH_RECORD_LINE", $"{KAR}.LAUNCH_ASSET_VIEWER" });
             Assert.True(ar.ArAppInstalled());
             ar.OpenAppForARPointRecording();
             ar.OpenAppForARLineRecording();

@@ -10,12 +10,13 @@ namespace SolvaLin.Tests
         [InlineData("Ireland 1965", CoordinateSystems.Ireland1965)]
         [InlineData("UTM", CoordinateSystems.UTM)]
         [InlineData("ITM", CoordinateSystems.ITM)]
-        [InlineData("itm", CoordinateSystems.UKOSTN)]
-        [InlineData("WebMercator", CoordinateSystems.UKOSTN)]
-        [InlineData(null, CoordinateSystems.UKOSTN)]
-        public void ToCoordinateSystemMatchesExactNamesElseUKOSTN(string name, CoordinateSystems expected)
+        [InlineData("itm", CoordinateSystems.WebMercator)]
+        [InlineData("WebMercator", CoordinateSystems.WebMercator)]
+        [InlineData(null, CoordinateSystems.WebMercator)]
+        public void ToCoordinateSystemMatchesExactNamesElseTheDefaultGiven(string name, CoordinateSystems expected)
         {
-            Assert.Equal(expected, name.ToCoordinateSystem());
+            Assert.Equal(expected, name.ToCoordinateSystem(CoordinateSystems.WebMercator));
+            Assert.Equal(expected == CoordinateSystems.WebMercator ? CoordinateSystems.UKOSTN : expected, name.ToCoordinateSystem());
         }
 
         [Theory]

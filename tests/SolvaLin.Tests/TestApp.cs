@@ -10,7 +10,7 @@ namespace SolvaLin.Tests
     }
 
     /// <summary>
-    /// The app as the launcher starts it: once for the run; each call begins a new record on the same device.
+    /// The app as the launcher starts it, on an Android 14 (API 34) device: once for the run; each call begins a new record on the same device.
     /// </summary>
     static class TestApp
     {
@@ -27,6 +27,7 @@ namespace SolvaLin.Tests
             lock (Host.Log)
                 Host.Log.Clear();
             Host.InstalledPackages.Clear();
+            Host.AnsweredActions.Clear();
             Host.GrantedPermissions.Clear();
             Host.SdkInt = 34;
             Host.Killed = false;

@@ -133,7 +133,7 @@ namespace Android.App
         {
             if (intent.ComponentType == null)
             {
-                Host.Record($"activity for result {requestCode} -> {intent}");
+                Host.Record($"activity for result {requestCode} -> {Host.Answered(intent)}");
                 return;
             }
             Host.Launch(intent.ComponentType, intent, this, requestCode);

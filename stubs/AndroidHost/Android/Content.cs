@@ -23,6 +23,12 @@ namespace Android.Content
         SingleTop = 0x20000000,
     }
 
+    [Flags]
+    public enum ReceiverFlags
+    {
+        Exported = 2,
+    }
+
     public enum FileCreationMode
     {
         Private = 0,
@@ -67,7 +73,7 @@ namespace Android.Content
             if (intent.ComponentType != null)
                 Host.Launch(intent.ComponentType, intent);
             else
-                Host.Record($"activity -> {intent}");
+                Host.Record($"activity -> {Host.Answered(intent)}");
         }
 
         /// <summary>
@@ -81,7 +87,17 @@ namespace Android.Content
                 Host.Broadcast(intent);
         }
 
+        /// <summary>
+        /// From Android 14 a receiver of other apps' broadcasts must say whether it is exported.
+        /// </summary>
         public Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
+        {
+            if (Host.SdkInt >= 34)
+                throw new Java.Lang.SecurityException($"{PackageName}: One of RECEIVER_EXPORTED or RECEIVER_NOT_EXPORTED should be specified when a receiver isn't being registered exclusively for system broadcasts");
+            return RegisterReceiver(receiver, filter, ReceiverFlags.Exported);
+        }
+
+        public Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter, ReceiverFlags flags)
         {
             lock (Host.Receivers)
                 Host.Receivers.Add((receiver, filter));

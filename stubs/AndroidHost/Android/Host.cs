@@ -20,6 +20,7 @@ namespace AndroidHost
         public static readonly List<string> Log = new List<string>();
         public static Action<string> Output = Console.WriteLine;
         public static readonly HashSet<string> InstalledPackages = new HashSet<string>();
+        public static readonly HashSet<string> AnsweredActions = new HashSet<string>();
         public static readonly HashSet<string> GrantedPermissions = new HashSet<string>();
         public static readonly DisplayMetrics Display = new DisplayMetrics();
         public static int SdkInt;
@@ -45,6 +46,7 @@ namespace AndroidHost
         {
             lock (Log) Log.Clear();
             InstalledPackages.Clear();
+            AnsweredActions.Clear();
             GrantedPermissions.Clear();
             Services.Clear();
             Receivers.Clear();
@@ -72,6 +74,18 @@ namespace AndroidHost
         {
             lock (Log) Log.Add(line);
             Output?.Invoke(line);
+        }
+
+        /// <summary>
+        /// An intent with no component goes to the app that answers its action, or the installed package it names; the
+        /// system answers its own settings pages. With none, Android finds no activity.
+        /// </summary>
+        internal static Intent Answered(Intent intent)
+        {
+            if (intent.Action?.StartsWith("android.settings.") != true && !AnsweredActions.Contains(intent.Action ?? "")
+                && (intent.Package == null || !InstalledPackages.Contains(intent.Package)))
+                throw new ActivityNotFoundException();
+            return intent;
         }
 
         /// <summary>

@@ -220,6 +220,11 @@ namespace Java.Lang
         public override string ToString() => Value?.ToString();
     }
 
+    public class SecurityException : Exception
+    {
+        public SecurityException(string message) : base(message) { }
+    }
+
     public class Class : Object
     {
         public string Name { get; private set; }
