@@ -14,7 +14,6 @@ using SolvaLin.Droid;
 using SolvaLin.Event_Handlers_and_Event_Arguments;
 using Trimble.Ssi;
 using Trimble.Ssi.Gnss;
-using Trimble.Ssi.Interfaces.Gnss;
 using Trimble.Ssi.Interfaces.Gnss.Rtk;
 using Xamarin.Forms;
 using Xunit;

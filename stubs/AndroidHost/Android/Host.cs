@@ -82,8 +82,7 @@ namespace AndroidHost
         /// </summary>
         internal static Intent Answered(Intent intent)
         {
-            if (intent.Action?.StartsWith("android.settings.") != true && !AnsweredActions.Contains(intent.Action ?? "")
-                && (intent.Package == null || !InstalledPackages.Contains(intent.Package)))
+            if (intent.Action?.StartsWith("android.settings.") != true && !AnsweredActions.Contains(intent.Action) && !InstalledPackages.Contains(intent.Package))
                 throw new ActivityNotFoundException();
             return intent;
         }
