@@ -91,22 +91,23 @@ namespace SolvaLin.Tests
             {
                 "bng/0/220377_229376=/bng/0/2/4", "bng/0/220377_458752=/bng/0/2/3",
                 "bng/0/449753_229376=/bng/0/3/4", "bng/0/449753_458752=/bng/0/3/3",
-                "tms/4/313086_626172=/tms/7/65/65", "tms/4/313086_939258=/tms/7/65/66",
-                "tms/4/626172_626172=/tms/7/66/65", "tms/4/626172_939258=/tms/7/66/66",
-                "wm/4/313086_626172=/wm/7/65/62", "wm/4/313086_939258=/wm/7/65/61",
-                "wm/4/626172_626172=/wm/7/66/62", "wm/4/626172_939258=/wm/7/66/61",
+                "tms/4/313086_314589=/tms/7/65/65", "tms/4/313086_627676=/tms/7/65/66",
+                "tms/4/626172_314589=/tms/7/66/65", "tms/4/626172_627676=/tms/7/66/66",
+                "wm/4/313086_314589=/wm/7/65/62", "wm/4/313086_627676=/wm/7/65/61",
+                "wm/4/626172_314589=/wm/7/66/62", "wm/4/626172_627676=/wm/7/66/61",
             };
             Assert.Equal(expected, Written());
             Assert.Equal(expected.Select(e => e.Split('=')[1]).OrderBy(s => s, StringComparer.Ordinal), _fetched.OrderBy(s => s, StringComparer.Ordinal));
         }
 
-        // One tile: BNG rows count down from the origin with the corner at the tile's south-west,
-        // Web Mercator gives the north-west corner, and TMS flips only the row in the address.
+        // One tile: BNG rows count down from the origin, each layer names the tile's south-west corner
+        // (Web Mercator one tile extent, in ground metres at the centre, below the north-west corner),
+        // and TMS flips only the row in the address.
         [Theory]
         [InlineData("bng", 0, 0, 0, "bng/0/-8999_-229376=/bng/0/1/6")]
         [InlineData("bng", 0, -8999.5, 0.5, "bng/0/-238375_0=/bng/0/0/5")]
-        [InlineData("wm", 4, -470000, -470000, "wm/4/-626172_-313086=/wm/7/62/65")]
-        [InlineData("tms", 4, -470000, -470000, "tms/4/-626172_-313086=/tms/7/62/62")]
+        [InlineData("wm", 4, -470000, -470000, "wm/4/-626172_-625323=/wm/7/62/65")]
+        [InlineData("tms", 4, -470000, -470000, "tms/4/-626172_-625323=/tms/7/62/62")]
         public async Task FetchesTheTileHoldingThePointAndNamesItsCorner(string layer, int level, double x, double y, string expected)
         {
             _config.Area = 1;
@@ -133,7 +134,8 @@ namespace SolvaLin.Tests
         public async Task TilesPerRowComeFromTheAreaOrFallBackToFour(long? area, int expectedTiles)
         {
             _config.Area = area;
-            await Download(("bng", 0, 400000, 400000));
+            // With no progress handler subscribed.
+            await new BulkTileDownloadManager(_config, new WebMercatorTransformer()).BeginLayerDownload(new TileDownloadRequest { LayerName = "bng", MapCentreX = 400000, MapCentreY = 400000 });
             Assert.Equal(expectedTiles, _fetched.Count);
         }
 

@@ -80,13 +80,13 @@ namespace SolvaLin.TileDownloading.Tile_Downloaders
 
             var bytesWebMercator = await client.GetByteArrayAsync(urlWebMercator);
 
-            // Gives the north-west corner of the tile, since ToLatLng returns the top-left corner
-            // of the row and column passed in.
+            // ToLatLng returns the top-left corner of the row and column passed in, so one tile
+            // height is subtracted below to reach the south-west corner, as GetTileSouthWestCorner does.
             var (tileLat, tileLng) = WebMercatorMatrixConverters.ToLatLng(matrixyWebMercator, matrixxWebMercator, mapZoom);
 
             var tileLatLng = _gridCoordinateTransformer.ToGridCoordinate(tileLat, tileLng, 0);
 
-            return new TileDataResult(tileLatLng.X, tileLatLng.Y, bytesWebMercator);
+            return new TileDataResult(tileLatLng.X, tileLatLng.Y - GetExtentsFromLevel(_currentMapLevel), bytesWebMercator);
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace SolvaLin.TileDownloading.Tile_Downloading_Managers
         public async Task BeginLayerDownload(params TileDownloadRequest[] tileDownloadRequests)
         {
             var initialDownloadPercent = 5;
-            ProgressHandler(this, new ProgressEventArgs("Downloading maps", initialDownloadPercent));
+            ProgressHandler?.Invoke(this, new ProgressEventArgs("Downloading maps", initialDownloadPercent));
             var requestNum = 0;
             foreach (var request in tileDownloadRequests)
             {
@@ -37,13 +37,13 @@ namespace SolvaLin.TileDownloading.Tile_Downloading_Managers
                 // arithmetic with the multiply done before the divide. With 4 requests it reports
                 // 5, 28, 52 and 76. With no requests the loop never runs, so there is no division
                 // by zero.
-                ProgressHandler(this, new ProgressEventArgs($"Downloading tiles for {request.LayerName} at level {request.MapLevel}", initialDownloadPercent + requestNum * (100 - initialDownloadPercent) / tileDownloadRequests.Length));
+                ProgressHandler?.Invoke(this, new ProgressEventArgs($"Downloading tiles for {request.LayerName} at level {request.MapLevel}", initialDownloadPercent + requestNum * (100 - initialDownloadPercent) / tileDownloadRequests.Length));
                 // Each layer is awaited before the next starts, so progress messages follow
                 // download order.
                 await DownloadTilesForLayer(request.LayerName, request.MapLevel, request.MapCentreX, request.MapCentreY);
                 ++requestNum;
             }
-            ProgressHandler(this, new ProgressEventArgs("Finished", 100));
+            ProgressHandler?.Invoke(this, new ProgressEventArgs("Finished", 100));
         }
 
         /// <summary>
