@@ -57,7 +57,8 @@ namespace SolvaLin.Droid
             try
             {
                 var arRecordedFeature = JsonConvert.DeserializeObject<ARRecordedFeature>(data);
-                var uriToImage = Build.VERSION.SdkInt < BuildVersionCodes.Q ?
+                // A feature may come without a screenshot; it is then passed on without one.
+                var uriToImage = screenshotFileName == null ? null : Build.VERSION.SdkInt < BuildVersionCodes.Q ?
                     GetUriToImageOldAndroid(Path.GetFileName(screenshotFileName)) :
                     GetUriToImageAndroidQ(Path.GetFileName(screenshotFileName));
 

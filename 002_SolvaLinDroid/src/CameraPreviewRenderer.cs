@@ -36,6 +36,8 @@ namespace SolvaLin.Droid
 
             if (e.OldElement != null)
             {
+                // The old element's camera is released before the reused view opens another.
+                Control.Preview.Release();
                 cameraPreview.Click -= OnCameraPreviewClicked;
             }
 

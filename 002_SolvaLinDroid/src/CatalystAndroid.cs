@@ -217,10 +217,10 @@ namespace SolvaLin.Droid
                     // Contains is case-sensitive here, so "Disconnected" does not match
                     // "Connected" and cannot start a survey. Only the "unknown" check lowercases
                     // the status first.
-                    if (e.Status.Contains("driver loaded") || e.Status.ToLower().Contains("unknown"))
+                    if (e.Status?.Contains("driver loaded") == true || e.Status?.ToLower().Contains("unknown") == true)
                         CatalystConfiguration.Instance.BeginConnect();
 
-                    if (e.Status.Contains("Connected"))
+                    if (e.Status?.Contains("Connected") == true)
                         CatalystConfiguration.Instance.BeginStartSurvey();
 
                 });

@@ -76,6 +76,10 @@ namespace SolvaLin.Droid
                     Element.Command.Execute(Element.CommandParameter);
                 }
             }
+            else if (touchEventArgs.Event.Action == MotionEventActions.Cancel)
+            {
+                Element.ScaleTo(1, 2, Easing.CubicIn);
+            }
         }
 
 

@@ -149,12 +149,14 @@ namespace SolvaLin.Droid
         private long GetDateTimeMS(DateTime dateTime)
         {
 
-            // Starts from the current time in the default zone and overwrites the date, hour and
-            // minute. The result is local time in milliseconds since the epoch.
+            // Starts from the current time in the default zone and overwrites the date and time of
+            // day. The result is local time in milliseconds since the epoch.
             Java.Util.Calendar c = Java.Util.Calendar.GetInstance(Java.Util.TimeZone.Default);
             c.Set(Java.Util.CalendarField.DayOfMonth, dateTime.Day);
             c.Set(Java.Util.CalendarField.HourOfDay, dateTime.Hour);
             c.Set(Java.Util.CalendarField.Minute, dateTime.Minute);
+            c.Set(Java.Util.CalendarField.Second, dateTime.Second);
+            c.Set(Java.Util.CalendarField.Millisecond, dateTime.Millisecond);
             // Java months start at 0, so January (Month 1) is stored as 0.
             c.Set(Java.Util.CalendarField.Month, dateTime.Month - 1);
             c.Set(Java.Util.CalendarField.Year, dateTime.Year);

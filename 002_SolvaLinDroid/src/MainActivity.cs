@@ -145,8 +145,7 @@ namespace SolvaLin.Droid
         //Tmm call
         public void TrimbleMobileManagerLogin()
         {
-            // isBusy is set before the login intent starts and is not cleared here when the launch
-            // fails.
+            // isBusy is set before the login intent starts and cleared again when the launch fails.
             CatalystConfiguration.Instance.isBusy = true;
             try
             {
@@ -156,9 +155,13 @@ namespace SolvaLin.Droid
             }
             catch (Android.Content.ActivityNotFoundException)
             {
+                CatalystConfiguration.Instance.isBusy = false;
+                Android.Widget.Toast.MakeText(this, "Trimble Mobile Manager Fail ", Android.Widget.ToastLength.Long).Show();
             }
             catch (System.Exception)
             {
+                CatalystConfiguration.Instance.isBusy = false;
+                Android.Widget.Toast.MakeText(this, "Trimble Mobile Manager Fail ", Android.Widget.ToastLength.Long).Show();
             }
         }
 
@@ -172,9 +175,11 @@ namespace SolvaLin.Droid
             }
             catch (Android.Content.ActivityNotFoundException)
             {
+                Android.Widget.Toast.MakeText(this, "Trimble Mobile Manager ONDEMAND FAIL ", Android.Widget.ToastLength.Long).Show();
             }
             catch (System.Exception)
             {
+                Android.Widget.Toast.MakeText(this, "Trimble Mobile Manager ONDEMAND FAIL ", Android.Widget.ToastLength.Long).Show();
             }
         }
 
@@ -328,8 +333,8 @@ namespace SolvaLin.Droid
                 // SingleTop sends tags back to this activity through OnNewIntent rather than a new
                 // instance.
                 var intent = new Intent(this, this.GetType()).AddFlags(ActivityFlags.SingleTop);
-                // Immutable is required for PendingIntents on newer Android versions.
-                var pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.Immutable);
+                // Mutable, so that the system can fill the tag into the intent it sends back.
+                var pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.Mutable);
                 var tagDetected = new IntentFilter(NfcAdapter.ActionTechDiscovered);
                 var filters = new[] { tagDetected };
                 // Each inner array is one match, so a tag with Ndef or MifareClassic is caught.

@@ -56,24 +56,28 @@ namespace SolvaLin.Droid
             _isListening = true;
             // A fresh token source is needed because a cancelled one cannot be reset.
             _ct = new CancellationTokenSource();
+            // Each loop keeps the token it started with, so a later StartListening cannot revive it.
+            var token = _ct.Token;
             try
             {
                 OnConnectionStatus?.Invoke(this, RD8KConnectionStatus.LISTENING_FOR_CONNECTION);
                 _serverSocket = _bluetoothAdapter.ListenUsingRfcommWithServiceRecord("K-Mobile", commsUUID);
                 Task.Run(() =>
                 {
-                    HandleSocketData();
-                }, _ct.Token);
+                    HandleSocketData(token);
+                }, token);
                 // ESTABLISHED is raised as soon as the socket exists, before any device connects.
                 OnConnectionStatus?.Invoke(this, RD8KConnectionStatus.ESTABLISHED);
             }
             catch (IOException e)
             {
+                _isListening = false;
                 OnError?.Invoke(this, new Tuple<string, Exception>("Error connecting to RD8K", e));
                 OnConnectionStatus?.Invoke(this, RD8KConnectionStatus.FAILED);
             }
             catch (Exception e)
             {
+                _isListening = false;
                 OnError?.Invoke(this, new Tuple<string, Exception>("Error connecting to RD8K", e));
                 OnConnectionStatus?.Invoke(this, RD8KConnectionStatus.FAILED);
             }
@@ -81,48 +85,60 @@ namespace SolvaLin.Droid
         /// <summary>
         /// This method contains the actual loop until the task is cancelled.
         /// </summary>
-        private void HandleSocketData()
+        private void HandleSocketData(CancellationToken token)
         {
             global::Android.Bluetooth.BluetoothSocket socket = null;
 
-            // Each pass accepts a new connection and reads one line from it.
-            while (!_ct.IsCancellationRequested)
+            // Each pass accepts a new connection and reads its lines until the stream ends.
+            while (!token.IsCancellationRequested)
             {
 
                 try
                 {
-                    // Accept blocks until a device connects; cancelling the token does not wake
-                    // it.
+                    // Accept blocks until a device connects; StopListening closes the server
+                    // socket to wake it.
                     socket = _serverSocket.Accept();
                     InputStreamReader isr = new InputStreamReader(socket.InputStream, "ASCII");
                     BufferedReader reader = new BufferedReader(isr);
-                    string outputString = reader.ReadLine();
-                    if (outputString != null)
+                    string outputString;
+                    while (!token.IsCancellationRequested && (outputString = reader.ReadLine()) != null)
                         OnNMEAOutput?.Invoke(this, outputString);
-                    else
-                    {
-                        // A null line means the stream ended, so the loop stops and reports the
-                        // lost link.
-                        OnConnectionStatus?.Invoke(this, RD8KConnectionStatus.LOST_CONNECTION);
-                        break;
-                    }
+
+                    // A null line means the stream ended, so the loop stops and reports the
+                    // lost link, after which listening can be started again.
+                    if (!token.IsCancellationRequested)
+                        StopListening();
+                    OnConnectionStatus?.Invoke(this, RD8KConnectionStatus.LOST_CONNECTION);
+                    break;
                 }
                 catch (Exception e)
                 {
+                    // Closing the server socket on StopListening wakes Accept with an exception.
+                    if (token.IsCancellationRequested)
+                        break;
                     OnError?.Invoke(this, new Tuple<string, Exception>("Error reading RD8K data...", e));
-                    socket?.Close();
+                    // A failed Accept leaves no socket: the server socket is broken or the adapter
+                    // off, so the loop stops rather than retry at once.
+                    if (socket == null)
+                        break;
+                    socket.Close();
+                    socket = null;
                 }
             }
             socket?.Close();
+            // Listening ended by a failed Accept stops too, so that it can be started again.
+            if (!token.IsCancellationRequested)
+                StopListening();
         }
         /// <summary>
         /// This method sets the stop flag to true so that the next loop cycle doesn't happen
         /// </summary>
         public void StopListening()
         {
-            // Cancelling only takes effect when the loop next checks the token, after Accept
-            // returns.
+            // Closing the server socket wakes a blocked Accept, so the loop sees the cancelled
+            // token.
             _ct.Cancel();
+            _serverSocket?.Close();
             _isListening = false;
         }
     }

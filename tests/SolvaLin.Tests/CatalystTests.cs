@@ -79,6 +79,8 @@ namespace SolvaLin.Tests
             TestApp.Start();
             DependencyService.Get<ICatalyst>().TrimbleMobileManagerLogin();
             Assert.DoesNotContain(Log(), l => l.StartsWith("activity for result 42"));
+            Assert.Contains("toast: Trimble Mobile Manager Fail ", Log());
+            Assert.False(CatalystConfiguration.Instance.isBusy);
 
             var catalyst = Login();
             Assert.True(catalyst.TMMLoggedIn);

@@ -35,8 +35,7 @@ namespace SolvaLin.Tests
 
         static CalendarEvent Survey(bool daily) => new CalendarEvent { Title = "Survey", Details = "Site A", StartTime = start, EndTime = end, RepeatEveryDay = daily };
 
-        // The app keeps the current seconds, so a time is right within its minute.
-        static void AssertAt(DateTime expected, long ms) => Assert.InRange(ms - new DateTimeOffset(expected).ToUnixTimeMilliseconds(), 0, 59_999);
+        static void AssertAt(DateTime expected, long ms) => Assert.Equal(new DateTimeOffset(expected).ToUnixTimeMilliseconds(), ms);
 
         static long Extra(string intent, string name) => long.Parse(Regex.Match(intent, $@"\b{name}=(\d+)").Groups[1].Value);
 
@@ -156,25 +155,35 @@ namespace SolvaLin.Tests
         }
 
         [Fact]
-        public void RD8KPassesOnFirstLinesUntilTheConnectionIsLost()
+        public void RD8KPassesOnEveryLineUntilTheConnectionIsLostThenListensAgain()
         {
             var rd8k = DependencyService.Get<IRD8KDevice>();
             var seen = new BlockingCollection<string>();
             rd8k.OnConnectionStatus += (s, status) => seen.Add(status.ToString());
             rd8k.OnNMEAOutput += (s, line) => seen.Add(line);
+            rd8k.OnError += (s, e) => seen.Add(e.Item1);
             string[] Take(int count) => Enumerable.Range(0, count).Select(_ => seen.TryTake(out var e, 5000) ? e : "nothing").ToArray();
-
-            rd8k.StartListening();
-            rd8k.StartListening();
-            var port = int.Parse(Regex.Match(Assert.Single(Host.Log, l => l.StartsWith("rfcomm")), @"127\.0\.0\.1:(\d+)").Groups[1].Value);
-            foreach (var text in new[] { "$GPGGA,1\r\n$GPGGA,2\r\n", "$GPGGA,3\r\n", "" })
-                using (var client = new TcpClient("127.0.0.1", port))
+            int Port() => int.Parse(Regex.Match(Host.Log.Last(l => l.StartsWith("rfcomm")), @"127\.0\.0\.1:(\d+)").Groups[1].Value);
+            void Send(string text)
+            {
+                using (var client = new TcpClient("127.0.0.1", Port()))
                     client.GetStream().Write(Encoding.ASCII.GetBytes(text));
+            }
 
-            Assert.Equal(new[] { "LISTENING_FOR_CONNECTION", "ESTABLISHED", "$GPGGA,1", "$GPGGA,3", "LOST_CONNECTION" }, Take(5));
+            rd8k.StartListening();
+            rd8k.StartListening();
+            Assert.Single(Host.Log, l => l.StartsWith("rfcomm"));
+            Send("$GPGGA,1\r\n$GPGGA,2\r\n");
+            Assert.Equal(new[] { "LISTENING_FOR_CONNECTION", "ESTABLISHED", "$GPGGA,1", "$GPGGA,2", "LOST_CONNECTION" }, Take(5));
+
+            rd8k.StartListening();
+            var stopped = Port();
             rd8k.StopListening();
             rd8k.StartListening();
-            Assert.Equal(new[] { "LISTENING_FOR_CONNECTION", "ESTABLISHED" }, Take(2));
+            Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", stopped));
+            Send("$GPGGA,3\r\n");
+            Assert.Equal(new[] { "LISTENING_FOR_CONNECTION", "ESTABLISHED", "LISTENING_FOR_CONNECTION", "ESTABLISHED", "$GPGGA,3", "LOST_CONNECTION" }, Take(6));
+            Assert.False(seen.TryTake(out var more, 500), more);
             rd8k.StopListening();
         }
 

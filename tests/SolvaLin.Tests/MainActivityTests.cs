@@ -119,7 +119,7 @@ namespace SolvaLin.Tests
             lock (Host.Log)
                 Host.Log.Clear();
             Host.Result(43, Result.Ok, new Intent());
-            Assert.True(SpinWait.SpinUntil(() => Logged("toast: Connected"), 10000));
+            Assert.True(SpinWait.SpinUntil(() => Logged("toast: RTX survey: CAT_SUBSCRIPTION_NOT_VALID"), 10000));
             Assert.Same(service, App.locationService);
             Assert.False(Logged("activity for result 42"));
         }
@@ -150,7 +150,7 @@ namespace SolvaLin.Tests
                 Intent tag = null;
                 activity.x.NewTag += (s, e) => tag = e;
                 var intent = new Intent(NfcAdapter.ActionTechDiscovered);
-                activity.PerformNewIntent(intent);
+                Host.Nfc.Discover(intent);
                 Assert.Same(intent, tag);
                 Host.Stop();
                 Assert.Null(Host.Nfc.DispatchActivity);

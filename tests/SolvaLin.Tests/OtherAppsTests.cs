@@ -73,7 +73,7 @@ namespace SolvaLin.Tests
         }
 
         [Fact]
-        public void RecordedPointArrivesWithItsScreenshot()
+        public void RecordedFeaturesArriveWithTheirScreenshotOrWithoutOne()
         {
             var values = new ContentValues();
             values.Put("_display_name", "shot1.png");
@@ -86,6 +86,13 @@ namespace SolvaLin.Tests
             Assert.Equal("F9", got.Foid);
             Assert.Equal("POINT (1 2)", got.Geometry);
             Assert.Equal(new byte[] { 1, 2, 3 }, got.ARScreenShotContents);
+
+            Host.SdkInt = 28;
+            MessagingCenter.Subscribe<ARRecordedFeature>(this, "ARRecordedFeature", f => got = f);
+            Host.Broadcast(new Intent("com.DaldaRix.KAR.RECORDED_LINE").PutExtra("data", "{\"foid\":\"F10\"}"));
+            MessagingCenter.Unsubscribe<ARRecordedFeature>(this, "ARRecordedFeature");
+            Assert.Equal("F10", got.Foid);
+            Assert.Null(got.ARScreenShotContents);
         }
 
         [Fact]

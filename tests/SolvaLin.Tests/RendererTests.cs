@@ -124,7 +124,7 @@ namespace SolvaLin.Tests
         }
 
         [Fact]
-        public void CameraPreviewOpensItsCameraTogglesOnClickAndReleasesWhenDisposed()
+        public void CameraPreviewOpensItsCameraTogglesOnClickAndReleasesItWhenReplacedOrDisposed()
         {
             var renderer = Render<CameraPreviewRenderer>(new CameraPreview { Camera = CameraOptions.Front });
             var preview = renderer.Control;
@@ -136,6 +136,9 @@ namespace SolvaLin.Tests
             Assert.True(camera.IsPreviewing && preview.IsPreviewing);
             preview.PerformClick();
             Assert.False(camera.IsPreviewing || preview.IsPreviewing);
+            renderer.SetElement(new CameraPreview { Camera = CameraOptions.Rear });
+            Assert.True(camera.IsReleased);
+            Assert.Equal(0, (camera = preview.Preview).CameraId);
             renderer.Dispose();
             Assert.True(camera.IsReleased);
         }

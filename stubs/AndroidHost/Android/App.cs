@@ -35,6 +35,7 @@ namespace Android.App
     {
         UpdateCurrent = 0x8000000,
         Immutable = 0x4000000,
+        Mutable = 0x2000000,
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -75,8 +76,9 @@ namespace Android.App
     public class PendingIntent : Java.Lang.Object
     {
         public Intent Intent { get; private set; }
+        public PendingIntentFlags Flags { get; private set; }
 
-        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent { Intent = intent };
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent { Intent = intent, Flags = flags };
     }
 
     public class Window

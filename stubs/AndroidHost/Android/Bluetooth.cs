@@ -45,6 +45,8 @@ namespace Android.Bluetooth
         internal BluetoothServerSocket(TcpListener listener) => this.listener = listener;
 
         public BluetoothSocket Accept() => new BluetoothSocket(listener.AcceptTcpClient());
+
+        public void Close() => listener.Stop();
     }
 
     public class BluetoothSocket : Java.Lang.Object

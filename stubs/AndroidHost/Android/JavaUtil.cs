@@ -20,6 +20,8 @@ namespace Java.Util
         DayOfMonth = 5,
         HourOfDay = 11,
         Minute = 12,
+        Second = 13,
+        Millisecond = 14,
     }
 
     /// <summary>
@@ -43,7 +45,8 @@ namespace Java.Util
             {
                 var local = new DateTime(Get(CalendarField.Year, now.Year), 1, 1).AddMonths(Get(CalendarField.Month, now.Month - 1))
                     .AddDays(Get(CalendarField.DayOfMonth, now.Day) - 1).AddHours(Get(CalendarField.HourOfDay, now.Hour))
-                    .AddMinutes(Get(CalendarField.Minute, now.Minute)).AddTicks(now.Ticks % TimeSpan.TicksPerMinute);
+                    .AddMinutes(Get(CalendarField.Minute, now.Minute))
+                    .AddSeconds(Get(CalendarField.Second, now.Second)).AddMilliseconds(Get(CalendarField.Millisecond, now.Millisecond));
                 return new DateTimeOffset(local, zone.GetUtcOffset(local)).ToUnixTimeMilliseconds();
             }
         }

@@ -188,8 +188,17 @@ namespace Android.Nfc
         public void EnableForegroundDispatch(Android.App.Activity activity, Android.App.PendingIntent intent, Android.Content.IntentFilter[] filters, string[][] techLists)
         {
             DispatchActivity = activity;
+            Dispatch = intent;
             TechLists = techLists;
         }
+
+        Android.App.PendingIntent Dispatch;
+
+        /// <summary>
+        /// A tag read while an activity dispatches: as from Android 12, the tag's action and extras are filled into the
+        /// pending intent only when it is mutable; an immutable one reaches the activity as it was made.
+        /// </summary>
+        public void Discover(Android.Content.Intent tag) => DispatchActivity.PerformNewIntent(Dispatch.Flags.HasFlag(Android.App.PendingIntentFlags.Mutable) ? tag : Dispatch.Intent);
 
         public void DisableForegroundDispatch(Android.App.Activity activity) => DispatchActivity = null;
     }
