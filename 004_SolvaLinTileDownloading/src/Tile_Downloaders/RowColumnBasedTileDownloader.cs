@@ -86,7 +86,7 @@ namespace SolvaLin.TileDownloading.Tile_Downloaders
 
             var tileLatLng = _gridCoordinateTransformer.ToGridCoordinate(tileLat, tileLng, 0);
 
-            return new TileDataResult(tileLatLng.X, tileLatLng.Y - GetExtentsFromLevel(_currentMapLevel), bytesWebMercator);
+            return new TileDataResult(tileLatLng.X, tileLatLng.Y - CurrentExtentsInM, bytesWebMercator);
         }
 
         /// <summary>
