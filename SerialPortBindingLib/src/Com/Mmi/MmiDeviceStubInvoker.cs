@@ -23,7 +23,7 @@ namespace Com.Mmi
     {
       get
       {
-        return MmiDeviceStubInvoker._members;
+        return _members;
       }
     }
 
@@ -33,7 +33,7 @@ namespace Com.Mmi
     {
       get
       {
-        return MmiDeviceStubInvoker._members.ManagedPeerType;
+        return _members.ManagedPeerType;
       }
     }
 
@@ -50,38 +50,36 @@ namespace Com.Mmi
     {
       // The Java copy of p0 is a local reference that the finally block releases even if the call
       // throws.
-      IntPtr num = JNIEnv.NewString(p0);
+      IntPtr native_p0 = JNIEnv.NewString(p0);
       try
       {
-        JniArgumentValue* jniArgumentValuePtr = stackalloc JniArgumentValue[1];
-        jniArgumentValuePtr[0] = new JniArgumentValue(num);
+        JniArgumentValue* __args = stackalloc JniArgumentValue[1];
+        __args[0] = new JniArgumentValue(native_p0);
         // The call always dispatches virtually to Java, because no managed implementation exists
         // to fall back on.
-        JniObjectReference objectReference = MmiDeviceStubInvoker._members.InstanceMethods.InvokeAbstractObjectMethod("readBackNode.(Ljava/lang/String;)Ljava/lang/String;", (IJavaPeerable) this, jniArgumentValuePtr);
         // With TransferLocalRef, GetString consumes the returned local reference, so it must not
         // be deleted again.
-        return JNIEnv.GetString(objectReference.Handle, JniHandleOwnership.TransferLocalRef);
+        return JNIEnv.GetString(_members.InstanceMethods.InvokeAbstractObjectMethod("readBackNode.(Ljava/lang/String;)Ljava/lang/String;", this, __args).Handle, JniHandleOwnership.TransferLocalRef);
       }
       finally
       {
-        JNIEnv.DeleteLocalRef(num);
+        JNIEnv.DeleteLocalRef(native_p0);
       }
     }
 
     [Register("readToFile", "(Ljava/lang/String;)Ljava/lang/String;", "GetReadToFile_Ljava_lang_String_Handler")]
     public override unsafe string ReadToFile(string p0)
     {
-      IntPtr num = JNIEnv.NewString(p0);
+      IntPtr native_p0 = JNIEnv.NewString(p0);
       try
       {
-        JniArgumentValue* jniArgumentValuePtr = stackalloc JniArgumentValue[1];
-        jniArgumentValuePtr[0] = new JniArgumentValue(num);
-        JniObjectReference objectReference = MmiDeviceStubInvoker._members.InstanceMethods.InvokeAbstractObjectMethod("readToFile.(Ljava/lang/String;)Ljava/lang/String;", (IJavaPeerable) this, jniArgumentValuePtr);
-        return JNIEnv.GetString(objectReference.Handle, JniHandleOwnership.TransferLocalRef);
+        JniArgumentValue* __args = stackalloc JniArgumentValue[1];
+        __args[0] = new JniArgumentValue(native_p0);
+        return JNIEnv.GetString(_members.InstanceMethods.InvokeAbstractObjectMethod("readToFile.(Ljava/lang/String;)Ljava/lang/String;", this, __args).Handle, JniHandleOwnership.TransferLocalRef);
       }
       finally
       {
-        JNIEnv.DeleteLocalRef(num);
+        JNIEnv.DeleteLocalRef(native_p0);
       }
     }
 
@@ -89,42 +87,42 @@ namespace Com.Mmi
     public override unsafe void WriteForBackNode(string p0, string p1)
     {
       // Both local references are released in the finally block after the call.
-      IntPtr num1 = JNIEnv.NewString(p0);
-      IntPtr num2 = JNIEnv.NewString(p1);
+      IntPtr native_p0 = JNIEnv.NewString(p0);
+      IntPtr native_p1 = JNIEnv.NewString(p1);
       try
       {
-        JniArgumentValue* jniArgumentValuePtr = stackalloc JniArgumentValue[2];
-        jniArgumentValuePtr[0] = new JniArgumentValue(num1);
-        jniArgumentValuePtr[1] = new JniArgumentValue(num2);
+        JniArgumentValue* __args = stackalloc JniArgumentValue[2];
+        __args[0] = new JniArgumentValue(native_p0);
+        __args[1] = new JniArgumentValue(native_p1);
         // The argument order p0, p1 must match the JNI signature.
-        MmiDeviceStubInvoker._members.InstanceMethods.InvokeAbstractVoidMethod("writeForBackNode.(Ljava/lang/String;Ljava/lang/String;)V", (IJavaPeerable) this, jniArgumentValuePtr);
+        _members.InstanceMethods.InvokeAbstractVoidMethod("writeForBackNode.(Ljava/lang/String;Ljava/lang/String;)V", this, __args);
       }
       finally
       {
-        JNIEnv.DeleteLocalRef(num1);
-        JNIEnv.DeleteLocalRef(num2);
+        JNIEnv.DeleteLocalRef(native_p0);
+        JNIEnv.DeleteLocalRef(native_p1);
       }
     }
 
     [Register("writeToFile", "(Ljava/lang/String;Ljava/lang/String;)V", "GetWriteToFile_Ljava_lang_String_Ljava_lang_String_Handler")]
     public override unsafe void WriteToFile(string p0, string p1)
     {
-      IntPtr num1 = JNIEnv.NewString(p0);
-      IntPtr num2 = JNIEnv.NewString(p1);
+      IntPtr native_p0 = JNIEnv.NewString(p0);
+      IntPtr native_p1 = JNIEnv.NewString(p1);
       try
       {
-        JniArgumentValue* jniArgumentValuePtr = stackalloc JniArgumentValue[2];
-        jniArgumentValuePtr[0] = new JniArgumentValue(num1);
-        jniArgumentValuePtr[1] = new JniArgumentValue(num2);
-        MmiDeviceStubInvoker._members.InstanceMethods.InvokeAbstractVoidMethod("writeToFile.(Ljava/lang/String;Ljava/lang/String;)V", (IJavaPeerable) this, jniArgumentValuePtr);
+        JniArgumentValue* __args = stackalloc JniArgumentValue[2];
+        __args[0] = new JniArgumentValue(native_p0);
+        __args[1] = new JniArgumentValue(native_p1);
+        _members.InstanceMethods.InvokeAbstractVoidMethod("writeToFile.(Ljava/lang/String;Ljava/lang/String;)V", this, __args);
       }
       finally
       {
-        JNIEnv.DeleteLocalRef(num1);
-        JNIEnv.DeleteLocalRef(num2);
+        JNIEnv.DeleteLocalRef(native_p0);
+        JNIEnv.DeleteLocalRef(native_p1);
       }
     }
 
-    private static readonly JniPeerMembers _members = (JniPeerMembers) new XAPeerMembers("com/mmi/IMmiDevice$Stub", typeof (MmiDeviceStubInvoker));
+    private static readonly JniPeerMembers _members = new XAPeerMembers("com/mmi/IMmiDevice$Stub", typeof (MmiDeviceStubInvoker));
   }
 }

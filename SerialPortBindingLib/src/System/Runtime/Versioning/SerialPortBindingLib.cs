@@ -44,8 +44,8 @@ namespace Java.Interop
         "com/mmi"
       }, new Converter<string, Type>[2]
       {
-        new Converter<string, Type>(__TypeRegistrations.lookup_com_oblador_package),
-        new Converter<string, Type>(__TypeRegistrations.lookup_com_mmi_package)
+        new Converter<string, Type>(lookup_com_oblador_package),
+        new Converter<string, Type>(lookup_com_mmi_package)
       });
     }
 
@@ -58,29 +58,29 @@ namespace Java.Interop
       // Each entry joins a JNI class name and a managed type name with a colon, as in
       // "com/mmi/IMmiDevice$Stub:Com.Mmi.MmiDeviceStub".
       string assemblyQualifiedName = TypeManager.LookupTypeMapping(mappings, javaType);
-      return assemblyQualifiedName == null ? (Type) null : Type.GetType(assemblyQualifiedName);
+      return assemblyQualifiedName == null ? null : Type.GetType(assemblyQualifiedName);
     }
 
     private static Type lookup_com_oblador_package(string klass)
     {
       // The array is built on first lookup and has no lock, so concurrent first calls may each
       // build an identical array, and the last write wins.
-      if (__TypeRegistrations.package_com_oblador_mappings == null)
-        __TypeRegistrations.package_com_oblador_mappings = new string[1]
+      if (package_com_oblador_mappings == null)
+        package_com_oblador_mappings = new string[1]
         {
           "com/oblador/IObladorDevice$Stub:Com.Oblador.ObladorDeviceStub"
         };
-      return __TypeRegistrations.Lookup(__TypeRegistrations.package_com_oblador_mappings, klass);
+      return Lookup(package_com_oblador_mappings, klass);
     }
 
     private static Type lookup_com_mmi_package(string klass)
     {
-      if (__TypeRegistrations.package_com_mmi_mappings == null)
-        __TypeRegistrations.package_com_mmi_mappings = new string[1]
+      if (package_com_mmi_mappings == null)
+        package_com_mmi_mappings = new string[1]
         {
           "com/mmi/IMmiDevice$Stub:Com.Mmi.MmiDeviceStub"
         };
-      return __TypeRegistrations.Lookup(__TypeRegistrations.package_com_mmi_mappings, klass);
+      return Lookup(package_com_mmi_mappings, klass);
     }
   }
 }
@@ -104,7 +104,7 @@ namespace Com.Mmi
     {
       get
       {
-        return MmiDeviceStub._members.JniPeerType.PeerReference.Handle;
+        return _members.JniPeerType.PeerReference.Handle;
       }
     }
 
@@ -114,7 +114,7 @@ namespace Com.Mmi
     {
       get
       {
-        return MmiDeviceStub._members;
+        return _members;
       }
     }
 
@@ -126,7 +126,7 @@ namespace Com.Mmi
       {
         // ThresholdClass and ThresholdType let the runtime tell this bound type from managed
         // subclasses when it chooses between a direct Java call and a virtual dispatch.
-        return MmiDeviceStub._members.JniPeerType.PeerReference.Handle;
+        return _members.JniPeerType.PeerReference.Handle;
       }
     }
 
@@ -136,7 +136,7 @@ namespace Com.Mmi
     {
       get
       {
-        return MmiDeviceStub._members.ManagedPeerType;
+        return _members.ManagedPeerType;
       }
     }
 
@@ -161,11 +161,10 @@ namespace Com.Mmi
       {
         // Passing GetType() makes a managed subclass create an instance of its own Java wrapper
         // class rather than the bare stub.
-        JniObjectReference objectReference = MmiDeviceStub._members.InstanceMethods.StartCreateInstance("()V", this.GetType(), (JniArgumentValue*) null);
         // The handle is bound before FinishCreateInstance runs the Java constructor, so any
         // callbacks from that constructor find this peer.
-        this.SetHandle(objectReference.Handle, JniHandleOwnership.TransferLocalRef);
-        MmiDeviceStub._members.InstanceMethods.FinishCreateInstance("()V", (IJavaPeerable) this, (JniArgumentValue*) null);
+        this.SetHandle(_members.InstanceMethods.StartCreateInstance("()V", this.GetType(), null).Handle, JniHandleOwnership.TransferLocalRef);
+        _members.InstanceMethods.FinishCreateInstance("()V", this, null);
       }
       finally
       {
@@ -176,9 +175,9 @@ namespace Com.Mmi
     {
       // The delegate is built lazily when JNI registers the native method named in the Register
       // connector, then cached for later registrations.
-      if (MmiDeviceStub.cb_asBinder == null)
-        MmiDeviceStub.cb_asBinder = JNINativeWrapper.CreateDelegate((Delegate) new _JniMarshal_PP_L(MmiDeviceStub.n_AsBinder));
-      return MmiDeviceStub.cb_asBinder;
+      if (cb_asBinder == null)
+        cb_asBinder = JNINativeWrapper.CreateDelegate(new _JniMarshal_PP_L(n_AsBinder));
+      return cb_asBinder;
     }
 
     /// <summary>
@@ -188,7 +187,7 @@ namespace Com.Mmi
     private static IntPtr n_AsBinder(IntPtr jnienv, IntPtr native__this)
     {
       // The returned local reference becomes the Java method's return value.
-      return JNIEnv.ToLocalJniHandle((IJavaObject) Java.Lang.Object.GetObject<MmiDeviceStub>(jnienv, native__this, JniHandleOwnership.DoNotTransfer).AsBinder());
+      return JNIEnv.ToLocalJniHandle(Java.Lang.Object.GetObject<MmiDeviceStub>(jnienv, native__this, JniHandleOwnership.DoNotTransfer).AsBinder());
     }
 
     [Register("asBinder", "()Landroid/os/IBinder;", "GetAsBinderHandler")]
@@ -196,8 +195,7 @@ namespace Com.Mmi
     {
       try
       {
-        JniObjectReference objectReference = MmiDeviceStub._members.InstanceMethods.InvokeVirtualObjectMethod("asBinder.()Landroid/os/IBinder;", (IJavaPeerable) this, (JniArgumentValue*) null);
-        return Java.Lang.Object.GetObject<global::Android.OS.IBinder>(objectReference.Handle, JniHandleOwnership.TransferLocalRef);
+        return Java.Lang.Object.GetObject<global::Android.OS.IBinder>(_members.InstanceMethods.InvokeVirtualObjectMethod("asBinder.()Landroid/os/IBinder;", this, null).Handle, JniHandleOwnership.TransferLocalRef);
       }
       finally
       {
@@ -212,25 +210,24 @@ namespace Com.Mmi
     {
       try
       {
-        JniArgumentValue* jniArgumentValuePtr = stackalloc JniArgumentValue[1];
+        JniArgumentValue* __args = stackalloc JniArgumentValue[1];
         // A null binder is passed to Java as a null reference.
-        jniArgumentValuePtr[0] = new JniArgumentValue(obj == null ? IntPtr.Zero : ((Java.Lang.Object) obj).Handle);
-        JniObjectReference objectReference = MmiDeviceStub._members.StaticMethods.InvokeObjectMethod("asInterface.(Landroid/os/IBinder;)Lcom/mmi/IMmiDevice;", jniArgumentValuePtr);
-        return Java.Lang.Object.GetObject<IMmiDevice>(objectReference.Handle, JniHandleOwnership.TransferLocalRef);
+        __args[0] = new JniArgumentValue(obj == null ? IntPtr.Zero : ((Java.Lang.Object) obj).Handle);
+        return Java.Lang.Object.GetObject<IMmiDevice>(_members.StaticMethods.InvokeObjectMethod("asInterface.(Landroid/os/IBinder;)Lcom/mmi/IMmiDevice;", __args).Handle, JniHandleOwnership.TransferLocalRef);
       }
       finally
       {
         // Keeps obj, and with it the handle passed to Java, from being collected before the JNI
         // call returns.
-        GC.KeepAlive((object) obj);
+        GC.KeepAlive(obj);
       }
     }
 
     private static Delegate GetOnTransact_ILandroid_os_Parcel_Landroid_os_Parcel_IHandler()
     {
-      if (MmiDeviceStub.cb_onTransact_ILandroid_os_Parcel_Landroid_os_Parcel_I == null)
-        MmiDeviceStub.cb_onTransact_ILandroid_os_Parcel_Landroid_os_Parcel_I = JNINativeWrapper.CreateDelegate((Delegate) new _JniMarshal_PPILLI_Z(MmiDeviceStub.n_OnTransact_ILandroid_os_Parcel_Landroid_os_Parcel_I));
-      return MmiDeviceStub.cb_onTransact_ILandroid_os_Parcel_Landroid_os_Parcel_I;
+      if (cb_onTransact_ILandroid_os_Parcel_Landroid_os_Parcel_I == null)
+        cb_onTransact_ILandroid_os_Parcel_Landroid_os_Parcel_I = JNINativeWrapper.CreateDelegate(new _JniMarshal_PPILLI_Z(n_OnTransact_ILandroid_os_Parcel_Landroid_os_Parcel_I));
+      return cb_onTransact_ILandroid_os_Parcel_Landroid_os_Parcel_I;
     }
 
     private static bool n_OnTransact_ILandroid_os_Parcel_Landroid_os_Parcel_I(
@@ -255,26 +252,26 @@ namespace Com.Mmi
     {
       try
       {
-        JniArgumentValue* jniArgumentValuePtr = stackalloc JniArgumentValue[4];
-        jniArgumentValuePtr[0] = new JniArgumentValue(code);
-        jniArgumentValuePtr[1] = new JniArgumentValue(data == null ? IntPtr.Zero : ((Java.Lang.Object) data).Handle);
-        jniArgumentValuePtr[2] = new JniArgumentValue(reply == null ? IntPtr.Zero : ((Java.Lang.Object) reply).Handle);
-        jniArgumentValuePtr[3] = new JniArgumentValue(flags);
+        JniArgumentValue* __args = stackalloc JniArgumentValue[4];
+        __args[0] = new JniArgumentValue(code);
+        __args[1] = new JniArgumentValue(data == null ? IntPtr.Zero : data.Handle);
+        __args[2] = new JniArgumentValue(reply == null ? IntPtr.Zero : reply.Handle);
+        __args[3] = new JniArgumentValue(flags);
         // This is a virtual call, so Java-side overrides of onTransact run.
-        return MmiDeviceStub._members.InstanceMethods.InvokeVirtualBooleanMethod("onTransact.(ILandroid/os/Parcel;Landroid/os/Parcel;I)Z", (IJavaPeerable) this, jniArgumentValuePtr);
+        return _members.InstanceMethods.InvokeVirtualBooleanMethod("onTransact.(ILandroid/os/Parcel;Landroid/os/Parcel;I)Z", this, __args);
       }
       finally
       {
-        GC.KeepAlive((object) data);
-        GC.KeepAlive((object) reply);
+        GC.KeepAlive(data);
+        GC.KeepAlive(reply);
       }
     }
 
     private static Delegate GetReadBackNode_Ljava_lang_String_Handler()
     {
-      if (MmiDeviceStub.cb_readBackNode_Ljava_lang_String_ == null)
-        MmiDeviceStub.cb_readBackNode_Ljava_lang_String_ = JNINativeWrapper.CreateDelegate((Delegate) new _JniMarshal_PPL_L(MmiDeviceStub.n_ReadBackNode_Ljava_lang_String_));
-      return MmiDeviceStub.cb_readBackNode_Ljava_lang_String_;
+      if (cb_readBackNode_Ljava_lang_String_ == null)
+        cb_readBackNode_Ljava_lang_String_ = JNINativeWrapper.CreateDelegate(new _JniMarshal_PPL_L(n_ReadBackNode_Ljava_lang_String_));
+      return cb_readBackNode_Ljava_lang_String_;
     }
 
     private static IntPtr n_ReadBackNode_Ljava_lang_String_(
@@ -287,9 +284,9 @@ namespace Com.Mmi
 
     private static Delegate GetReadToFile_Ljava_lang_String_Handler()
     {
-      if (MmiDeviceStub.cb_readToFile_Ljava_lang_String_ == null)
-        MmiDeviceStub.cb_readToFile_Ljava_lang_String_ = JNINativeWrapper.CreateDelegate((Delegate) new _JniMarshal_PPL_L(MmiDeviceStub.n_ReadToFile_Ljava_lang_String_));
-      return MmiDeviceStub.cb_readToFile_Ljava_lang_String_;
+      if (cb_readToFile_Ljava_lang_String_ == null)
+        cb_readToFile_Ljava_lang_String_ = JNINativeWrapper.CreateDelegate(new _JniMarshal_PPL_L(n_ReadToFile_Ljava_lang_String_));
+      return cb_readToFile_Ljava_lang_String_;
     }
 
     private static IntPtr n_ReadToFile_Ljava_lang_String_(
@@ -302,9 +299,9 @@ namespace Com.Mmi
 
     private static Delegate GetWriteForBackNode_Ljava_lang_String_Ljava_lang_String_Handler()
     {
-      if (MmiDeviceStub.cb_writeForBackNode_Ljava_lang_String_Ljava_lang_String_ == null)
-        MmiDeviceStub.cb_writeForBackNode_Ljava_lang_String_Ljava_lang_String_ = JNINativeWrapper.CreateDelegate((Delegate) new _JniMarshal_PPLL_V(MmiDeviceStub.n_WriteForBackNode_Ljava_lang_String_Ljava_lang_String_));
-      return MmiDeviceStub.cb_writeForBackNode_Ljava_lang_String_Ljava_lang_String_;
+      if (cb_writeForBackNode_Ljava_lang_String_Ljava_lang_String_ == null)
+        cb_writeForBackNode_Ljava_lang_String_Ljava_lang_String_ = JNINativeWrapper.CreateDelegate(new _JniMarshal_PPLL_V(n_WriteForBackNode_Ljava_lang_String_Ljava_lang_String_));
+      return cb_writeForBackNode_Ljava_lang_String_Ljava_lang_String_;
     }
 
     private static void n_WriteForBackNode_Ljava_lang_String_Ljava_lang_String_(
@@ -318,9 +315,9 @@ namespace Com.Mmi
 
     private static Delegate GetWriteToFile_Ljava_lang_String_Ljava_lang_String_Handler()
     {
-      if (MmiDeviceStub.cb_writeToFile_Ljava_lang_String_Ljava_lang_String_ == null)
-        MmiDeviceStub.cb_writeToFile_Ljava_lang_String_Ljava_lang_String_ = JNINativeWrapper.CreateDelegate((Delegate) new _JniMarshal_PPLL_V(MmiDeviceStub.n_WriteToFile_Ljava_lang_String_Ljava_lang_String_));
-      return MmiDeviceStub.cb_writeToFile_Ljava_lang_String_Ljava_lang_String_;
+      if (cb_writeToFile_Ljava_lang_String_Ljava_lang_String_ == null)
+        cb_writeToFile_Ljava_lang_String_Ljava_lang_String_ = JNINativeWrapper.CreateDelegate(new _JniMarshal_PPLL_V(n_WriteToFile_Ljava_lang_String_Ljava_lang_String_));
+      return cb_writeToFile_Ljava_lang_String_Ljava_lang_String_;
     }
 
     private static void n_WriteToFile_Ljava_lang_String_Ljava_lang_String_(
@@ -352,6 +349,6 @@ namespace Com.Mmi
     /// The Java class name here must match the Register attribute on this class, or member lookups
     /// will resolve against the wrong class.
     /// </summary>
-    private static readonly JniPeerMembers _members = (JniPeerMembers) new XAPeerMembers("com/mmi/IMmiDevice$Stub", typeof (MmiDeviceStub));
+    private static readonly JniPeerMembers _members = new XAPeerMembers("com/mmi/IMmiDevice$Stub", typeof (MmiDeviceStub));
   }
 }
