@@ -66,9 +66,8 @@ namespace SolvaLin.Droid
                 if (uriToImage != null)
                 {
                     using var stream = Application.Context.ContentResolver.OpenInputStream(uriToImage);
-                    using var readTextAsync = new System.IO.StreamReader(stream);
                     using var ms = new MemoryStream();
-                    readTextAsync.BaseStream.CopyTo(ms);
+                    stream.CopyTo(ms);
                     contents = ms.ToArray();
                 }
 

@@ -188,7 +188,7 @@ namespace SolvaLin.Droid
                 {
                     if (args.Msg != null)
                     {
-                        ((Activity)MainActivity.Instance).RunOnUiThread(() =>
+                        MainActivity.Instance.RunOnUiThread(() =>
                             Android.Widget.Toast.MakeText(MainActivity.Instance, args.Msg, Android.Widget.ToastLength.Short).Show());
 
                         // The exact text "Ending Survey" picks the next step. While isBusy is
@@ -272,16 +272,8 @@ namespace SolvaLin.Droid
             // Settings are pushed again so the NTRIP query uses the latest SetVRSSettings values
             // even without a login.
             CatalystConfiguration.Instance.SetCatalystSettings(driver, bluetoothDevice, server, port, username, password, source, surveytype);
-            bool ret = false;
 
-            var x = await CatalystConfiguration.Instance.BeginGetNtripSourceAsync();
-            
-            ret = x;
-           
-
-
-
-            return ret;
+            return await CatalystConfiguration.Instance.BeginGetNtripSourceAsync();
         }
 
         private TaskCompletionSource<bool> tcsNtrip = new TaskCompletionSource<bool>();

@@ -54,11 +54,11 @@ namespace SolvaLin.Droid
             int h = dm.HeightPixels;
             // Pixels divided by dots per inch gives inches. For example, 1080 px at 420 dpi is
             // about 2.57 in.
-            double widthDp = w / dm.Xdpi;
-            double heightDp = h / dm.Ydpi;
-            double wSqrt = Math.Pow(widthDp, 2);
-            double hSqrt = Math.Pow(heightDp, 2);
-            double diagonalSizeInch = Math.Sqrt(wSqrt + hSqrt);
+            double widthInch = w / dm.Xdpi;
+            double heightInch = h / dm.Ydpi;
+            double widthSquared = Math.Pow(widthInch, 2);
+            double heightSquared = Math.Pow(heightInch, 2);
+            double diagonalSizeInch = Math.Sqrt(widthSquared + heightSquared);
 
             return diagonalSizeInch;
         }

@@ -60,7 +60,7 @@ namespace SolvaLin.Droid
             Forms.Init(this, bundle);
             AndroidAppLinks.Init(this);
 
-            karBroadcastReceiver = new ARDataBroadcastReceiver((MainActivity)this);
+            karBroadcastReceiver = new ARDataBroadcastReceiver(this);
             kscannerBroadcastReceiver = new KScannerBroadcastReceiver();
             var karFilter = new IntentFilter("com.DaldaRix.KAR.RECORDED_POINT");
             karFilter.AddAction("com.DaldaRix.KAR.RECORDED_LINE");
@@ -81,7 +81,7 @@ namespace SolvaLin.Droid
             UserDialogs.Init(() => CrossCurrentActivity.Current.Activity);
             InitNFC();
 
-            // HU0108-0123: Get Screen Width/Height for dialog calculations
+            // Get Screen Width/Height for dialog calculations
             DisplayMetrics displayMetrics = Resources.DisplayMetrics;
             // Pixels divided by density give device-independent units, e.g. 1080 px / 2.625 = 411.
             float actualWidth = displayMetrics.WidthPixels / displayMetrics.Density;
@@ -102,7 +102,7 @@ namespace SolvaLin.Droid
             NFCdevice = manager.DefaultAdapter;
 
             DependencyService.Register<INfcForms, NfcForms>();
-            x = DependencyService.Get<INfcForms>() as NfcForms;
+            nfcForms = DependencyService.Get<INfcForms>() as NfcForms;
         }
 
         // Logs the crash to the database only when it is open, then lets the process end as usual.
@@ -134,7 +134,7 @@ namespace SolvaLin.Droid
         public static MainActivity Instance;
         public BluetoothAndroid bluetoothInstance;
         public NfcAdapter NFCdevice;
-        public NfcForms x;
+        public NfcForms nfcForms;
         private Android.Content.BroadcastReceiver karBroadcastReceiver;
         private KScannerBroadcastReceiver kscannerBroadcastReceiver;
 
@@ -233,9 +233,8 @@ namespace SolvaLin.Droid
                 }
                 else
                 {
-                    // Result 0 is Canceled, so the toast shows only on a cancel, not on other
-                    // failure codes.
-                    if (resultCode == 0)
+                    // The toast shows only on a cancel, not on other failure codes.
+                    if (resultCode == Result.Canceled)
                         Android.Widget.Toast.MakeText(this, "Trimble Mobile Manager Fail ", Android.Widget.ToastLength.Long).Show();
                 }
             }
@@ -252,7 +251,7 @@ namespace SolvaLin.Droid
                 }
                 else
                 {
-                    if (resultCode == 0)
+                    if (resultCode == Result.Canceled)
                         Android.Widget.Toast.MakeText(this, "Trimble Mobile Manager ONDEMAND FAIL ", Android.Widget.ToastLength.Long).Show();
                 }
             }
@@ -356,7 +355,7 @@ namespace SolvaLin.Droid
         {
             base.OnNewIntent(intent);
             // Hands the tag intent to the NFC plugin, which raises the shared events.
-            x.OnNewIntent(this, intent);
+            nfcForms.OnNewIntent(this, intent);
         }
 
         //HARDWARE KEYBOARD

@@ -148,7 +148,7 @@ namespace SolvaLin.Tests
                 Assert.Same(activity, Host.Nfc.DispatchActivity);
                 Assert.Contains(new[] { "android.nfc.tech.Ndef" }, Host.Nfc.TechLists);
                 Intent tag = null;
-                activity.x.NewTag += (s, e) => tag = e;
+                activity.nfcForms.NewTag += (s, e) => tag = e;
                 var intent = new Intent(NfcAdapter.ActionTechDiscovered);
                 Host.Nfc.Discover(intent);
                 Assert.Same(intent, tag);
