@@ -28,7 +28,7 @@ namespace SolvaLin.TileDownloading.Coordinate_Converters
             return (matrixX, matrixY);
         }
 
-        public static (double matrixX, double matrixY) ToEastingNorthing(double tileX, double tileY, double zoomLevel, double tileSize)
+        public static (double easting, double northing) ToEastingNorthing(double tileX, double tileY, double zoomLevel, double tileSize)
         {
             var metresPerTile = GetTileMetres(zoomLevel, tileSize);
             var easting = _originX + tileX * metresPerTile;

@@ -65,28 +65,23 @@ namespace SolvaLin.TileDownloading.Tile_Downloaders
             //Convert back to lat, lng and transform back to grid coordinates to sort them
             //!! Here down we don't need to take altitide into account and it would mean changing many methods 
 
-            var (latitude, longitude) = WebMercatorMatrixConverters.ToMatrixXAndMatrixY(latLng.Latitude, latLng.Longitude, mapZoom);
-            
-            // The converter returns the column first and the row second, so "latitude" holds the
-            // column and "longitude" holds the row.
-            var matrixyWebMercator = latitude;
-            var matrixxWebMercator = longitude;
+            var (matrixxWebMercator, matrixyWebMercator) = WebMercatorMatrixConverters.ToMatrixXAndMatrixY(latLng.Latitude, latLng.Longitude, mapZoom);
 
             // TMS counts rows from the south, so the north-origin row is flipped before it goes
             // into the address.
-            var yMercator = _config.IsTMS ? FlipYForTMS(matrixxWebMercator, mapZoom) : matrixxWebMercator;
+            var yMercator = _config.IsTMS ? FlipYForTMS(matrixyWebMercator, mapZoom) : matrixyWebMercator;
 
-            var urlWebMercator = GetTileUrlFromConfigUrlTemplate(mapZoom, matrixyWebMercator, yMercator);
+            var urlWebMercator = GetTileUrlFromConfigUrlTemplate(mapZoom, matrixxWebMercator, yMercator);
 
             var bytesWebMercator = await client.GetByteArrayAsync(urlWebMercator);
 
             // ToLatLng returns the top-left corner of the row and column passed in, so one tile
             // height is subtracted below to reach the south-west corner, as GetTileSouthWestCorner does.
-            var (tileLat, tileLng) = WebMercatorMatrixConverters.ToLatLng(matrixyWebMercator, matrixxWebMercator, mapZoom);
+            var (tileLat, tileLng) = WebMercatorMatrixConverters.ToLatLng(matrixxWebMercator, matrixyWebMercator, mapZoom);
 
-            var tileLatLng = _gridCoordinateTransformer.ToGridCoordinate(tileLat, tileLng, 0);
+            var tileGridCoordinate = _gridCoordinateTransformer.ToGridCoordinate(tileLat, tileLng, 0);
 
-            return new TileDataResult(tileLatLng.X, tileLatLng.Y - CurrentExtentsInM, bytesWebMercator);
+            return new TileDataResult(tileGridCoordinate.X, tileGridCoordinate.Y - CurrentExtentsInM, bytesWebMercator);
         }
 
         /// <summary>
