@@ -213,12 +213,12 @@ namespace SolvaLin.Droid
             base.OnActivityResult(requestCode, resultCode, data);
 
             if (requestCode == (int)Android.App.Result.FirstUser)
-            {  // user has picked a printer and we've got it back from the Printer Activity
+            {  // user has picked a device and we've got it back from BTSelectActivity
                 if (resultCode == Android.App.Result.Ok)
                 {
-                    // Get back the selected printer
-                    BluetoothDevice printer = (Android.Bluetooth.BluetoothDevice)data.Extras.GetParcelable("BluetoothDevice");
-                    BluetoothAndroid.Instance.SetBluetoothDevice(printer.Address);
+                    // Get back the selected device
+                    BluetoothDevice device = (Android.Bluetooth.BluetoothDevice)data.Extras.GetParcelable("BluetoothDevice");
+                    BluetoothAndroid.Instance.SetBluetoothDevice(device.Address);
                 }
             }
             //Get back from Catalyst on login
