@@ -4,7 +4,6 @@ using System.Diagnostics;
 using Android.Runtime;
 using Android.OS;
 using Java.Interop;
-#nullable disable
 namespace Com.Mmi
 {
   /// <summary>

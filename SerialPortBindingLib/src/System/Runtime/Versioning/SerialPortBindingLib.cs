@@ -6,7 +6,6 @@ using Android.OS;
 using Android.Runtime;
 using Java.Interop;
 using Com.Mmi;
-#nullable disable
 namespace System.Runtime.Versioning
 {
   /// <summary>
